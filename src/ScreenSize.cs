@@ -1,0 +1,32 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Visible world size of the main camera. Both values double the top-right corner, so they hold
+/// only while the camera is centred on the origin. For example, orthographic size 5 gives a height
+/// of 10.
+/// </summary>
+public class ScreenSize
+{
+
+    public static float GetScreenToWorldHeight {
+        get 
+        {
+            Vector2 topRightCorner = new Vector2(1, 1);
+            Vector2 edgeVector = Camera.main.ViewportToWorldPoint(topRightCorner);
+            var height = edgeVector.y * 2;
+            return height;   
+        }
+    }
+
+    public static float GetScreenToWorldWidth {
+        get 
+        {
+            Vector2 topRightCorner = new Vector2(1, 1);
+            Vector2 edgeVector = Camera.main.ViewportToWorldPoint(topRightCorner);
+            var width = edgeVector.x * 2;
+            return width;   
+        }
+    }
+
+}
