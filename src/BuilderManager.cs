@@ -1,4 +1,3 @@
-using DG.Tweening.Plugins.Core.PathCore;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

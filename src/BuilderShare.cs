@@ -1,7 +1,6 @@
 using SFB;
 using UnityEngine;
 using UnityEngine.UI;
-using NativeShareNamespace;
 
 /// <summary>
 /// Renders the displayed tree through its own camera to a fixed-size image, then saves or shares

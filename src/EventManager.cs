@@ -8,6 +8,11 @@ using System.Collections.Generic;
 public class EventManager : MonoBehaviour
 {
     public delegate void eventDelegate(object e);
+
+    /// <summary>
+    /// The payload of DateModel's TIME_EVENT, which carries nothing.
+    /// </summary>
+    public class EventData { }
     private readonly object eventLock = new object();
     private ConcurrentDictionary<string, eventDelegate> eventDictionary;
     private static EventManager eventManager;

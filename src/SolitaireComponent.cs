@@ -8,6 +8,7 @@ using System.Linq;
 using UnityEngine.UI;
 using TMPro;
 using DG.Tweening;
+using Stack = SolitaireEngine.Stack;
 
 
 

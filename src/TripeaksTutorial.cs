@@ -1,4 +1,3 @@
-using BoardObject;
 using SolitaireEngine;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using UnityEngine;
 using DG.Tweening;
 
 // Used in CALENDAR1 P11 Winter Wonderland
-public class main_Carousel : MonoBehaviour, IMainsceneClickToPlay {
+public class main_Carousel : MonoBehaviour, IMainsceneEEToggle {
   public List<Animator> carouselAnimators;
   /// <summary>
   /// Day on which the carousel unlocks; it runs once that day has passed or its activity was
@@ -37,7 +37,7 @@ public class main_Carousel : MonoBehaviour, IMainsceneClickToPlay {
     }
   }
 
-  public void playEE() {
+  public int playEE() {
     // Clicks are ignored until the carousel is unlocked.
     if (unlocked) {
       if (!isActive) {
@@ -46,6 +46,7 @@ public class main_Carousel : MonoBehaviour, IMainsceneClickToPlay {
         hideEE();
       }
     }
+    return isActive ? 1 : 0;
   }
 
   void showEE() {

@@ -1,0 +1,4 @@
+/// <summary>
+/// A ConfirmModal callback.
+/// </summary>
+public delegate void myConfirmModalFunc();

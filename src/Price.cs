@@ -1,0 +1,6 @@
+/// <summary>
+/// A theme's price; nothing reads it.
+/// </summary>
+[System.Serializable]
+public class Price {
+}

@@ -1,0 +1,286 @@
+// Stand-in for the Unity engine (UnityEngine): assets (TextAsset, Sprite, Texture2D, RenderTexture,
+// Material, AudioClip), Resources read from the Resources folder copied beside the build, and JsonUtility
+// handing on to Newtonsoft.Json. Not Unity: a plain stand-in.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        readonly string content;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { content = text; }
+        public string text { get { return content; } }
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
+        public override string ToString() { return content; }
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+        public FilterMode filterMode;
+        public TextureWrapMode wrapMode;
+    }
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+    public partial class Texture2D : Texture
+    {
+        Color[] pixels;
+        public TextureFormat format;
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        {
+            this.width = width; this.height = height; format = textureFormat;
+            pixels = new Color[width * height];
+        }
+        public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
+        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
+        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
+        public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
+        public void Apply() { }
+        public void Apply(bool updateMipmaps) { }
+        public bool Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
+        /// <summary>Copies pixels from the active RenderTexture (what the last render drew) into this texture.</summary>
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            RenderTexture rt = RenderTexture.active;
+            for (int y = 0; y < (int)source.height; y++)
+                for (int x = 0; x < (int)source.width; x++)
+                    SetPixel(destX + x, destY + y, rt != null ? rt.GetPixel((int)source.x + x, (int)source.y + y) : Color.black);
+        }
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { ReadPixels(source, destX, destY); }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active;
+        Color[] pixels;
+        public int depth;
+        public RenderTexture(int width, int height, int depth)
+        {
+            this.width = width; this.height = height; this.depth = depth;
+            pixels = new Color[width * height];
+        }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
+        internal Color GetPixel(int x, int y) { return x >= 0 && y >= 0 && x < width && y < height ? pixels[y * width + x] : Color.black; }
+        internal void Fill(Color c) { for (int i = 0; i < pixels.Length; i++) pixels[i] = c; }
+        public bool Create() { return true; }
+        public void Release() { }
+        public static RenderTexture GetTemporary(int width, int height, int depth = 0) { return new RenderTexture(width, height, depth); }
+        public static void ReleaseTemporary(RenderTexture temp) { }
+    }
+    public enum RenderTextureFormat { ARGB32, Default }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public class Material : Object
+    {
+        public Shader shader;
+        public Color color = Color.white;
+        public Texture mainTexture;
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        public Material() { }
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
+        public void SetFloat(string n, float value) { floats[n] = value; }
+        public float GetFloat(string n) { return floats.TryGetValue(n, out float v) ? v : 0f; }
+        public void SetColor(string n, Color value) { if (n == "_Color") color = value; else colors[n] = value; }
+        public Color GetColor(string n) { return n == "_Color" ? color : colors.TryGetValue(n, out Color v) ? v : Color.clear; }
+    }
+
+    /// <summary>A sprite: a rectangle of a texture, measured in world units at its pixels per unit.</summary>
+    public class Sprite : Object
+    {
+        public Texture2D texture;
+        public Rect rect;
+        public Vector2 pivot;
+        public float pixelsPerUnit = 100f;
+        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+        }
+    }
+
+    /// <summary>A sound; its length is what the scene or the placeholder file gives.</summary>
+    public class AudioClip : Object
+    {
+        public float length;
+        public int frequency = 44100;
+        public int channels = 2;
+        public int samples { get { return (int)(length * frequency); } }
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency, channels = channels, frequency = frequency };
+        }
+    }
+
+    /// <summary>Resources: the host's prefabs first, then the files of the Resources folder beside the build.</summary>
+    public static partial class Resources
+    {
+        static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        /// <summary>The Resources folder: UNITY_RESOURCES_PATH, by default Resources beside the assembly.</summary>
+        public static string Root
+        {
+            get
+            {
+                string v = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
+                return string.IsNullOrEmpty(v) ? Path.Combine(Path.GetDirectoryName(typeof(Resources).Assembly.Location), "Resources") : v;
+            }
+        }
+
+        static readonly Dictionary<Type, string[]> extensions = new Dictionary<Type, string[]>
+        {
+            { typeof(TextAsset), new[] { ".txt", ".json", ".bytes", ".srt", ".csv", ".xml" } },
+            { typeof(Sprite), new[] { ".png", ".jpg" } },
+            { typeof(Texture2D), new[] { ".png", ".jpg" } },
+            { typeof(AudioClip), new[] { ".clip" } },
+        };
+
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static Object Load(string path, Type type)
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+            if (EngineHost.Prefabs.TryGetValue(path, out Object prefab) && type.IsInstanceOfType(prefab)) return prefab;
+            string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
+            if (!Directory.Exists(dir)) return null;
+            string file = Directory.GetFiles(dir, Path.GetFileName(path) + ".*")
+                .Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path))
+                .OrderBy(f => f, StringComparer.Ordinal)
+                .FirstOrDefault(f => Accepts(type, Path.GetExtension(f).ToLowerInvariant()));
+            return file == null ? null : LoadFile(file, type);
+        }
+
+        static bool Accepts(Type type, string ext)
+        {
+            foreach (var pair in extensions)
+                if (type.IsAssignableFrom(pair.Key) && pair.Value.Contains(ext)) return true;
+            return LoaderFor(type, ext) != null;
+        }
+
+        /// <summary>Loaders for other asset types, added by the stand-ins that own them (a video clip, say).</summary>
+        internal static readonly List<Func<Type, string, Func<string, Object>>> loaders = new List<Func<Type, string, Func<string, Object>>>();
+        static Func<string, Object> LoaderFor(Type type, string ext)
+        {
+            foreach (var l in loaders) { var f = l(type, ext); if (f != null) return f; }
+            return null;
+        }
+
+        static Object LoadFile(string file, Type type)
+        {
+            string key = file + "|" + type.FullName;
+            if (cache.TryGetValue(key, out Object cached)) return cached;
+            string ext = Path.GetExtension(file).ToLowerInvariant();
+            string name = Path.GetFileNameWithoutExtension(file);
+            Object result;
+            if (type.IsAssignableFrom(typeof(TextAsset)) && extensions[typeof(TextAsset)].Contains(ext)) result = new TextAsset(File.ReadAllText(file));
+            else if (type.IsAssignableFrom(typeof(Sprite)) && extensions[typeof(Sprite)].Contains(ext)) result = LoadSprite(file);
+            else if (type.IsAssignableFrom(typeof(Texture2D)) && extensions[typeof(Texture2D)].Contains(ext)) result = LoadSprite(file).texture;
+            else if (type.IsAssignableFrom(typeof(AudioClip)) && ext == ".clip")
+                result = new AudioClip { length = float.Parse(File.ReadAllText(file).Trim(), System.Globalization.CultureInfo.InvariantCulture) };
+            else result = LoaderFor(type, ext)?.Invoke(file);
+            if (result == null) return null;
+            result.name = name;
+            cache[key] = result;
+            return result;
+        }
+
+        /// <summary>A sprite whose size is the image's pixel size (read from the PNG header), at 100 pixels per unit.</summary>
+        static Sprite LoadSprite(string file)
+        {
+            byte[] head = new byte[24];
+            using (FileStream s = File.OpenRead(file)) s.Read(head, 0, 24);
+            int w = 1, h = 1;
+            if (head[1] == 'P' && head[2] == 'N' && head[3] == 'G')
+            {
+                w = head[16] << 24 | head[17] << 16 | head[18] << 8 | head[19];
+                h = head[20] << 24 | head[21] << 16 | head[22] << 8 | head[23];
+            }
+            var tex = new Texture2D(w, h) { name = Path.GetFileNameWithoutExtension(file) };
+            return Sprite.Create(tex, new Rect(0f, 0f, w, h), new Vector2(0.5f, 0.5f), 100f);
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
+        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+        /// <summary>The folder's assets of the type, in name order (or the one file the path names).</summary>
+        public static Object[] LoadAll(string path, Type type)
+        {
+            string dir = Path.Combine(Root, path);
+            if (!Directory.Exists(dir))
+            {
+                Object one = Load(path, type);
+                return one == null ? new Object[0] : new[] { one };
+            }
+            return Directory.GetFiles(dir)
+                .Where(f => Accepts(type, Path.GetExtension(f).ToLowerInvariant()))
+                .OrderBy(f => NameKey(Path.GetFileNameWithoutExtension(f)), StringComparer.Ordinal)
+                .Select(f => LoadFile(f, type)).Where(o => o != null).ToArray();
+        }
+        /// <summary>Name order with numbers compared by value (cardFace_2 before cardFace_10), as a sprite sheet's order.</summary>
+        static string NameKey(string name) { return System.Text.RegularExpressions.Regex.Replace(name, @"\d+", m => m.Value.PadLeft(10, '0')); }
+        public static void UnloadUnusedAssets() { }
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object
+        {
+            var r = new ResourceRequest { asset = Load<T>(path) };
+            r.Complete();
+            return r;
+        }
+    }
+
+    public class ResourceRequest : AsyncOperation { public Object asset; }
+
+    /// <summary>JsonUtility: public and [SerializeField] fields, as Unity's, through Newtonsoft.Json.</summary>
+    public static class JsonUtility
+    {
+        class FieldsOnly : DefaultContractResolver
+        {
+            protected override List<MemberInfo> GetSerializableMembers(Type objectType)
+            {
+                var list = new List<MemberInfo>();
+                for (Type t = objectType; t != null && t != typeof(object); t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !typeof(Object).IsAssignableFrom(f.FieldType))
+                            list.Insert(0, f);
+                return list;
+            }
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                JsonProperty p = base.CreateProperty(member, memberSerialization);
+                p.Readable = true; p.Writable = true;
+                return p;
+            }
+        }
+        static readonly JsonSerializerSettings settings = new JsonSerializerSettings
+        {
+            ContractResolver = new FieldsOnly(),
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+        };
+        public static string ToJson(object obj) { return ToJson(obj, false); }
+        public static string ToJson(object obj, bool prettyPrint)
+        {
+            return obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
+        }
+        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
+        public static object FromJson(string json, Type type)
+        {
+            if (string.IsNullOrEmpty(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
+            return JsonConvert.DeserializeObject(json, type, settings);
+        }
+        public static void FromJsonOverwrite(string json, object objectToOverwrite) { JsonConvert.PopulateObject(json, objectToOverwrite, settings); }
+    }
+}
