@@ -75,13 +75,13 @@ namespace UnityEngine
 
         internal static void Deactivate(GameObject go)
         {
-            foreach (Transform child in go.transform.children.ToArray())
-                if (child.gameObject.activeSelf) Deactivate(child.gameObject);
             foreach (Component c in go.components.ToArray())
             {
                 if (c is MonoBehaviour m) m.StopAllCoroutines();
                 if (c is Behaviour b && b.onEnableCalled) Disable(b);
             }
+            foreach (Transform child in go.transform.children.ToArray())
+                if (child.gameObject.activeSelf) Deactivate(child.gameObject);
         }
 
         internal static void Enable(Behaviour b) { b.onEnableCalled = true; Call(b, "OnEnable"); }

@@ -323,6 +323,7 @@ namespace UnityEngine
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingFor;
         internal float resumeTime;
+        internal int waitFrame;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -340,7 +341,7 @@ namespace UnityEngine
             object w = waitingFor;
             if (w is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
-            if (w == null) return true;
+            if (w == null) return Time.frameCount > waitFrame;
             if (w is WaitForSeconds || w is WaitForSecondsRealtime) return Time.time >= resumeTime - 1e-5f;
             if (w is Coroutine c) return c.done;
             if (w is AsyncOperation a) return a.isDone;
@@ -361,6 +362,7 @@ namespace UnityEngine
                 object y = top.Current;
                 if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { stack.Push(nested); continue; }
                 waitingFor = y;
+                waitFrame = Time.frameCount;
                 if (y is WaitForSeconds ws) resumeTime = Time.time + ws.seconds;
                 if (y is WaitForSecondsRealtime wr) resumeTime = Time.time + wr.seconds;
                 if (y is CustomYieldInstruction cy && !cy.keepWaiting) continue;
