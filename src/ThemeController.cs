@@ -20,12 +20,15 @@ public class ThemeController : MonoBehaviour {
     public ThemesCollection themes;
     public event Action<ThemePreset> ThemeChanged;
 
-    int currentIndex;
+    ThemePreset currentTheme;
 
+    /// <summary>
+    /// The collection's first theme until another is set.
+    /// </summary>
     public ThemePreset CurrentTheme {
-        get { return themes.themes[currentIndex]; }
+        get { return currentTheme ? currentTheme : themes.themes[0]; }
         set {
-            currentIndex = Array.IndexOf(themes.themes, value);
+            currentTheme = value;
             ThemeChanged?.Invoke(value);
         }
     }

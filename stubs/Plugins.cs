@@ -159,18 +159,8 @@ namespace FTRuntime.Internal
     public struct SwfSettingsData
     {
         public float Scale;
-        public float PixelsPerUnit;
-        public bool GenerateMipMaps;
-        public bool AtlasPowerOfTwo;
-        public bool AtlasForceSquare;
-        public int AtlasPadding;
-        public int MaxAtlasSize;
-        /// <summary>The settings that change nothing: full scale, 100 pixels per unit.</summary>
-        public static SwfSettingsData identity
-        {
-            get { return new SwfSettingsData { Scale = 1f, PixelsPerUnit = 100f, AtlasPowerOfTwo = true, AtlasPadding = 1, MaxAtlasSize = 1024 }; }
-        }
-        public bool CheckEquals(SwfSettingsData other) { return Equals(other); }
+        /// <summary>The settings that change nothing: full scale.</summary>
+        public static SwfSettingsData identity { get { return new SwfSettingsData { Scale = 1f }; } }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
