@@ -1,10 +1,12 @@
 using SolitaireEngine;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// Turns the player's press, drag and release on the cards into SolitaireComponent's calls: a drop
 /// on a stack moves and builds, a tap on the stock deals, a tap on a card plays it or picks it.
-/// The pointer reaches the cards at their place on screen.
+/// The pointer reaches the cards at their place on screen; presses wait while the camera's
+/// Physics2DRaycaster is off, as SolitaireComponent turns it off while cards animate.
 /// </summary>
 [RequireComponent(typeof(SolitaireComponent))]
 public class DragDropCardsComponent : MonoBehaviour {
@@ -39,16 +41,20 @@ public class DragDropCardsComponent : MonoBehaviour {
     }
 
     void Update() {
-        if (solitaire.game == null || BoardCamera() == null) {
+        Camera cam = BoardCamera();
+        if (solitaire.game == null || cam == null) {
             return;
         }
-        Vector3 point = BoardCamera().ScreenToWorldPoint(Input.mousePosition);
+        Vector3 point = cam.ScreenToWorldPoint(Input.mousePosition);
         point.z = 0f;
 
         if (Input.GetMouseButtonDown(0)) {
-            pressPoint = point;
-            pressed = CardAt(point, null);
-            pressedStack = pressed ? pressed.stack : StackAt(point, null);
+            Physics2DRaycaster raycaster = cam.GetComponent<Physics2DRaycaster>();
+            if (raycaster == null || raycaster.enabled) {
+                pressPoint = point;
+                pressed = CardAt(point, null, 0);
+                pressedStack = pressed ? pressed.stack : StackAt(point, null, 0);
+            }
         } else if (Input.GetMouseButton(0) && pressed) {
             if (DraggedInstance == null && CanDrag(pressed) && Vector3.Distance(point, pressPoint) > dragThreshold) {
                 DraggedInstance = pressed.gameObject;
@@ -63,6 +69,8 @@ public class DragDropCardsComponent : MonoBehaviour {
                 Drop(point);
             } else if (pressedStack != null) {
                 Tap();
+            } else {
+                CardComponent.SelectedInstance = null;
             }
             pressed = null;
             pressedStack = null;
@@ -70,14 +78,14 @@ public class DragDropCardsComponent : MonoBehaviour {
     }
 
     bool CanDrag(CardComponent c) {
-        return c.card.open && !(c.stack is Talon) && c.stack.moveRule.EvaluateMove(c.stack.CardsAt(c.cardIndex), c.stack);
+        return !(c.stack is Talon) && solitaire.game.CanMove(c.stack, c.cardIndex);
     }
 
     void Drop(Vector3 point) {
         CardComponent dragged = DraggedInstance.GetComponent<CardComponent>();
         DraggedInstance = null;
-        SolStack target = StackAt(point, dragged.stack);
-        if (target != null && solitaire.MoveAndBuild(dragged.stack, dragged.cardIndex, target)) {
+        SolStack target = StackAt(point, dragged.stack, dragged.cardIndex);
+        if (target != null && target != dragged.stack && solitaire.MoveAndBuild(dragged.stack, dragged.cardIndex, target)) {
             SoundEffectsComponent.PlayEffect(SoundEffect.MoveCard);
             solitaire.TriggerAutoPlay();
         } else {
@@ -95,11 +103,9 @@ public class DragDropCardsComponent : MonoBehaviour {
             }
             return;
         }
-        if (selected != null && selected.stack != pressedStack) {
-            if (solitaire.MoveAndBuild(selected.stack, selected.cardIndex, pressedStack)) {
-                SoundEffectsComponent.PlayEffect(SoundEffect.MoveCard);
-                solitaire.TriggerAutoPlay();
-            }
+        if (selected != null && selected.stack != pressedStack && solitaire.MoveAndBuild(selected.stack, selected.cardIndex, pressedStack)) {
+            SoundEffectsComponent.PlayEffect(SoundEffect.MoveCard);
+            solitaire.TriggerAutoPlay();
             return;
         }
         if (pressed == null || !pressed.card.open) {
@@ -115,16 +121,16 @@ public class DragDropCardsComponent : MonoBehaviour {
     }
 
     /// <summary>
-    /// The topmost shown card under the point, leaving out one stack's cards from the dragged
-    /// card on.
+    /// The topmost shown card under the point, leaving out one stack's cards from an index on (the
+    /// dragged ones).
     /// </summary>
-    CardComponent CardAt(Vector3 point, SolStack leaveOut) {
+    CardComponent CardAt(Vector3 point, SolStack leaveOut, int fromIndex) {
         CardComponent best = null;
         int bestOrder = int.MinValue;
         foreach (SolStack stack in solitaire.game.stacks) {
             for (int i = 0; i < stack.Count; i++) {
                 GameObject go = stack[i].gameObject as GameObject;
-                if (!go || (stack == leaveOut && DraggedFrom(stack, i))) {
+                if (!go || (stack == leaveOut && i >= fromIndex)) {
                     continue;
                 }
                 SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
@@ -137,33 +143,18 @@ public class DragDropCardsComponent : MonoBehaviour {
         return best;
     }
 
-    bool DraggedFrom(SolStack stack, int index) {
-        CardComponent dragged = (stack[index].gameObject as GameObject).GetComponent<CardComponent>();
-        return dragged && dragged.stack == stack && index >= MinDraggedIndex(stack);
-    }
-
-    int MinDraggedIndex(SolStack stack) {
-        for (int i = 0; i < stack.Count; i++) {
-            GameObject go = stack[i].gameObject as GameObject;
-            if (go && go.transform.position != new Vector3(stack[i].x, stack[i].y, 0f)) {
-                return i;
-            }
-        }
-        return stack.Count;
-    }
-
     /// <summary>
     /// The stack under the point: the one of the topmost card there, else the one whose place
     /// holds the point.
     /// </summary>
-    SolStack StackAt(Vector3 point, SolStack leaveOut) {
-        CardComponent card = CardAt(point, leaveOut);
+    SolStack StackAt(Vector3 point, SolStack leaveOut, int fromIndex) {
+        CardComponent card = CardAt(point, leaveOut, fromIndex);
         if (card != null) {
             return card.stack;
         }
         foreach (SolStack stack in solitaire.game.stacks) {
             GameObject go = stack.gameObject as GameObject;
-            if (go && Holds(go.GetComponent<SpriteRenderer>(), point)) {
+            if (go && stack != leaveOut && Holds(go.GetComponent<SpriteRenderer>(), point)) {
                 return stack;
             }
         }

@@ -193,9 +193,11 @@ public class SolitaireComponent : MonoBehaviour {
     }
 
     public void OnEnable() {
+        EventManager.instance.AddEventListener(SceneNavigation.GENERIC_PRE_NAVIGATION_EVENT_NAME, OnExitScene);
     }
 
     void OnDisable() {
+        EventManager.instance.RemoveEventListener(SceneNavigation.GENERIC_PRE_NAVIGATION_EVENT_NAME, OnExitScene);
     }
 
     void OnExitScene(object o) {
@@ -1130,6 +1132,7 @@ public class SolitaireComponent : MonoBehaviour {
         StartCoroutine(showEndGameCanvasGroup(winGamePopup.GetComponent<CanvasGroup>()));
         loseGamePopup.SetActive(false);
         SoundEffectsComponent.PlayEffect(SoundEffect.Win);
+        statsComponent.IncrementGamesWon(gameFile);
         if (OnGameWin != null) OnGameWin();
     }
 
