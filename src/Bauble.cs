@@ -50,7 +50,7 @@ public class Bauble : MonoBehaviour
 
             var loader = LoaderManager.instance;
             var settings = new LoaderSettings{ 
-                backgroundImage = "Assets/Images/Loaders/introgeneral"+Random.Range(1,5),
+                backgroundImage = "Images/Loaders/introgeneral"+Random.Range(1,5),
                 nextScenes = new string[]{sceneToNavigateTo}};
             loader.Load(settings);
         }

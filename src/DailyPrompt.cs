@@ -31,7 +31,7 @@ public class DailyPrompt : MonoBehaviour
         DateModel.instance.visitedActivity(currentDay);
         LoaderSettings loaderSettings = new LoaderSettings()
         {
-            backgroundImage = "Assets/Images/Loaders/introgeneral" + Random.Range(1, 5),
+            backgroundImage = "Images/Loaders/introgeneral" + Random.Range(1, 5),
             nextScenes = new[] { scenesToGoTo[currentDay - 1] }
         };
 

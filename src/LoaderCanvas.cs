@@ -10,6 +10,7 @@ public class LoaderCanvas : MonoBehaviour
 
     public void setBackgroundImage(string path)
     {
+        backgroundImage.sprite = Resources.Load<Sprite>(path);
     }
 
     // Show and Hide Loader Canvas

@@ -77,6 +77,8 @@ public class LoaderManager : MonoBehaviour
 
         loaderSettings = settings;
 
+        loaderCanvas.setBackgroundImage(settings.backgroundImage);
+
         loadingBar.CurrentValue = 0;
 
         loaderCanvas.Show();

@@ -38,7 +38,7 @@ namespace TMPro
         public int sortingOrder;
     }
 
-    public class TMP_InputField : Selectable
+    public class TMP_InputField : Selectable, UnityEngine.EventSystems.ISelectHandler
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
@@ -65,7 +65,8 @@ namespace TMPro
             }
         }
         public void SetTextWithoutNotify(string value) { content = value ?? ""; }
-        public override void Select() { base.Select(); onSelect.Invoke(content); }
+        public override void Select() { if (UnityEngine.EventSystems.EventSystem.current != null) base.Select(); else OnSelect(null); }
+        public void OnSelect(UnityEngine.EventSystems.BaseEventData eventData) { onSelect.Invoke(content); }
         public void ActivateInputField() { Select(); }
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's networking (UnityEngine.Networking: UnityWebRequest, WWWForm,
 // DownloadHandler) and WWW: real HTTP requests through .NET, file:// read from disk. The setting
 // UNITY_URL_MAP ("from=to;from=to") maps the service roots the code names to local ones, by prefix.
+// Only this machine (127.0.0.1, localhost) is reached: any other address fails as if nothing answered.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -71,7 +72,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(30) };
         public string url;
         public string method;
         public DownloadHandler downloadHandler = new DownloadHandler();
@@ -101,6 +102,14 @@ namespace UnityEngine.Networking
             return url;
         }
 
+        /// <summary>The mapped URL, or an error when it names another machine.</summary>
+        static string Local(string url)
+        {
+            string mapped = Mapped(url);
+            if (Uri.TryCreate(mapped, UriKind.Absolute, out Uri uri) && uri.IsLoopback) return mapped;
+            throw new HttpRequestException("Cannot connect to destination host (only 127.0.0.1 is reached): " + mapped);
+        }
+
         internal static Task<byte[]> Fetch(string url)
         {
             if (url.StartsWith("file://"))
@@ -108,21 +117,27 @@ namespace UnityEngine.Networking
                 string path = Uri.UnescapeDataString(url.Substring("file://".Length));
                 return Task.Run(() => File.ReadAllBytes(path));
             }
-            return client.GetByteArrayAsync(Mapped(url));
+            try { return client.GetByteArrayAsync(Local(url)); }
+            catch (HttpRequestException e) { return Task.FromException<byte[]>(e); }
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var op = new UnityWebRequestAsyncOperation { webRequest = this };
-            var request = new HttpRequestMessage(new HttpMethod(method), Mapped(url));
-            if (form != null) request.Content = form.ToContent();
-            foreach (var h in headers) request.Headers.TryAddWithoutValidation(h.Key, h.Value);
-            Task<HttpResponseMessage> task = client.SendAsync(request);
+            Task<HttpResponseMessage> task;
+            try
+            {
+                var request = new HttpRequestMessage(new HttpMethod(method), Local(url));
+                if (form != null) request.Content = form.ToContent();
+                foreach (var h in headers) request.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                task = client.SendAsync(request);
+            }
+            catch (HttpRequestException e) { task = Task.FromException<HttpResponseMessage>(e); }
+            // Looked at once a frame until the reply is in; a world reset drops it.
             Action poll = null;
             poll = () =>
             {
-                if (!task.IsCompleted) return;
-                EngineHost.frameTasks.Remove(poll);
+                if (!task.IsCompleted) { EngineHost.Schedule(Time.time, poll); return; }
                 if (task.IsFaulted || task.IsCanceled)
                 {
                     isNetworkError = true;
@@ -139,7 +154,7 @@ namespace UnityEngine.Networking
                 isDone = true;
                 op.Complete();
             };
-            EngineHost.frameTasks.Add(poll);
+            EngineHost.Schedule(Time.time, poll);
             return op;
         }
 

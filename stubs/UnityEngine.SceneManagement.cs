@@ -197,7 +197,7 @@ namespace UnityEngine.AddressableAssets
             return new AsyncOperationHandle<long>(NextFrame(() => Missing(label).Sum(f => f.Length)));
         }
 
-        /// <summary>Copies the label's missing content files into the cache, one a frame.</summary>
+        /// <summary>Copies the label's missing content files into the cache, one a frame; a world reset drops it.</summary>
         public static AsyncOperationHandle DownloadDependenciesAsync(object key, bool autoReleaseHandle = false)
         {
             string label = Label(key);
@@ -215,12 +215,12 @@ namespace UnityEngine.AddressableAssets
                     files[next].CopyTo(Path.Combine(CacheRoot, label, files[next].Name), true);
                     copied += files[next].Length;
                     next++;
+                    EngineHost.Schedule(Time.time, step);
                     return;
                 }
-                EngineHost.frameTasks.Remove(step);
                 op.Finish(null, AsyncOperationStatus.Succeeded);
             };
-            EngineHost.frameTasks.Add(step);
+            EngineHost.Schedule(Time.time, step);
             return new AsyncOperationHandle(op);
         }
 
@@ -245,6 +245,7 @@ namespace UnityEngine.Analytics
     public static class AnalyticsEvent
     {
         public static readonly List<KeyValuePair<string, IDictionary<string, object>>> sent = new List<KeyValuePair<string, IDictionary<string, object>>>();
+        static AnalyticsEvent() { EngineHost.resetTasks.Add(() => sent.Clear()); }
         public static AnalyticsResult Custom(string customEventName, IDictionary<string, object> eventData = null)
         {
             sent.Add(new KeyValuePair<string, IDictionary<string, object>>(customEventName, eventData));
