@@ -120,7 +120,8 @@ namespace UnityEngine
         {
             foreach (Behaviour m in Running().ToArray())
             {
-                if (m.started || m.isDestroyed || !m.isActiveAndEnabled) continue;
+                // One destroyed before its Start (a duplicate removing itself in Awake) never starts or updates.
+                if (m.started || m.isDestroyed || !m.isActiveAndEnabled || m.pendingDestroy || m.gameObject.pendingDestroy) continue;
                 m.started = true;
                 if (Call(m, "Start") is IEnumerator routine && m is MonoBehaviour mb) mb.StartCoroutine(routine);
             }

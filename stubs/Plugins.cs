@@ -90,7 +90,6 @@ namespace SubtitltesTool
         bool playing;
 
         public float CurrentTime { get { return time; } set { time = value; Show(); } }
-        public bool IsPlaying { get { return playing; } }
 
         public void Play(float from) { time = from; playing = true; Show(); }
         public void Pause() { playing = false; }

@@ -132,13 +132,13 @@ namespace UnityEngine
     public static partial class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        /// <summary>The Resources folder: UNITY_RESOURCES_PATH, by default Resources beside the assembly.</summary>
+        /// <summary>The Resources folder: UNITY_RESOURCES_PATH, by default Resources beside the assembly (where it was built, not a test runner's shadow copy).</summary>
         public static string Root
         {
             get
             {
                 string v = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
-                return string.IsNullOrEmpty(v) ? Path.Combine(Path.GetDirectoryName(typeof(Resources).Assembly.Location), "Resources") : v;
+                return string.IsNullOrEmpty(v) ? Path.Combine(Path.GetDirectoryName(new Uri(typeof(Resources).Assembly.CodeBase).LocalPath), "Resources") : v;
             }
         }
 

@@ -19,17 +19,18 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
         public float time;
-        bool playing;
+        bool playing, paused;
         float delay;
         /// <summary>The clips played with PlayOneShot, kept for the host to read.</summary>
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
 
         public bool isPlaying { get { return playing && delay <= 0f; } }
-        public void Play() { playing = true; delay = 0f; time = 0f; }
-        public void PlayDelayed(float seconds) { playing = true; delay = seconds; time = 0f; }
-        public void Pause() { playing = false; }
-        public void UnPause() { playing = true; }
-        public void Stop() { playing = false; time = 0f; }
+        /// <summary>Starts the clip from the beginning; on a paused source it resumes where it paused.</summary>
+        public void Play() { if (!paused) time = 0f; playing = true; paused = false; delay = 0f; }
+        public void PlayDelayed(float seconds) { playing = true; paused = false; delay = seconds; time = 0f; }
+        public void Pause() { if (playing) paused = true; playing = false; }
+        public void UnPause() { if (paused) playing = true; paused = false; }
+        public void Stop() { playing = false; paused = false; time = 0f; }
         public void PlayOneShot(AudioClip c) { oneShots.Add(c); }
         public void PlayOneShot(AudioClip c, float volumeScale) { oneShots.Add(c); }
         void Awake() { if (playOnAwake && clip != null) Play(); }
@@ -166,10 +167,7 @@ namespace UnityEngine.Video
             string[] parts = File.ReadAllText(file).Split(new[] { ' ', '\n', '\r', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             return new VideoClip { frameCount = ulong.Parse(parts[0]), frameRate = double.Parse(parts[1], CultureInfo.InvariantCulture) };
         }
-        internal static void Register() { }
     }
-
-    public enum VideoRenderMode { CameraFarPlane, CameraNearPlane, RenderTexture, MaterialOverride, APIOnly }
 
     /// <summary>Plays a clip: Prepare then prepareCompleted, frame and time advancing with the frame loop, loopPointReached at the end.</summary>
     public class VideoPlayer : Behaviour
@@ -177,17 +175,14 @@ namespace UnityEngine.Video
         public delegate void EventHandler(VideoPlayer source);
         public event EventHandler prepareCompleted;
         public event EventHandler loopPointReached;
-        public event EventHandler started;
         public VideoClip clip;
         public RenderTexture targetTexture;
-        public VideoRenderMode renderMode = VideoRenderMode.RenderTexture;
         public bool isLooping;
-        public bool playOnAwake;
-        public bool waitForFirstFrame = true;
         public bool isPrepared { get; private set; }
-        public bool isPlaying { get; private set; }
-        public bool isPaused { get { return !isPlaying; } }
-        bool preparing;
+        /// <summary>Playing once prepared; paused only after Pause, not while stopped or preparing.</summary>
+        public bool isPlaying { get { return playing && isPrepared; } }
+        public bool isPaused { get; private set; }
+        bool preparing, playing;
         double clock;
         readonly Dictionary<ushort, bool> mutes = new Dictionary<ushort, bool>();
 
@@ -208,10 +203,9 @@ namespace UnityEngine.Video
         public void Play()
         {
             if (!isPrepared) { preparing = true; }
-            isPlaying = true;
+            playing = true; isPaused = false;
         }
-        public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; clock = 0; isPrepared = false; }
+        public void Pause() { playing = false; isPaused = true; }
         public void SetDirectAudioMute(ushort track, bool mute) { mutes[track] = mute; }
         public bool GetDirectAudioMute(ushort track) { return mutes.TryGetValue(track, out bool m) && m; }
         void Update()
@@ -220,14 +214,13 @@ namespace UnityEngine.Video
             {
                 preparing = false; isPrepared = true;
                 prepareCompleted?.Invoke(this);
-                if (isPlaying) started?.Invoke(this);
                 return;
             }
             if (!isPlaying || !isPrepared || clip == null) return;
             clock += Time.deltaTime;
             if (clock >= length)
             {
-                if (isLooping) clock -= length; else { clock = length; isPlaying = false; }
+                if (isLooping) clock -= length; else { clock = length; playing = false; }
                 loopPointReached?.Invoke(this);
             }
         }
