@@ -60,8 +60,7 @@ public class DateModel : MonoBehaviour
         {
             if (dateModel == null)
             {
-                // Init runs only for a scene instance found here. An object created on the fly
-                // never loads stored data.
+                // Init runs for the found and the made instance alike.
                 dateModel = FindObjectOfType(typeof(DateModel)) as DateModel;
 
                 if (!dateModel)
@@ -69,6 +68,7 @@ public class DateModel : MonoBehaviour
                     var obj = new GameObject();
                     dateModel = obj.AddComponent<DateModel>();
                     obj.name = "DateModel";
+                    dateModel.Init();
                 }
                 else
                 {

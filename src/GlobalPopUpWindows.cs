@@ -34,6 +34,15 @@ public class GlobalPopUpWindows : MonoBehaviour
     void OnDestroy() {
     }
 
+    void Update()
+    {
+        // Shows the next queued message once no popup is open.
+        if (lockObjects.Count == 0 && GlobalPopupMessageQueue.messageQueue.Count > 0)
+        {
+            GlobalPopupMessageQueue.messageQueue.Dequeue()();
+        }
+    }
+
     IEnumerator TestProgressBar(ProgressPopupWindow progressWindow)
   {
     float progress = 0;

@@ -9,10 +9,6 @@ using DG.Tweening;
 
 public class GlobalPopupMessageQueue : MonoBehaviour
 {
-    /// <summary>
-    /// Actions are only queued here. Nothing runs until something dequeues and invokes them, and
-    /// they rely on GlobalPopUpWindows.instance existing at that time.
-    /// </summary>
     public static Queue<System.Action> messageQueue = new Queue<System.Action>();
     public static void ModalPopUpMessage(string messageText, string buttonText, System.Action buttonAction = null){
         messageQueue.Enqueue(() =>
