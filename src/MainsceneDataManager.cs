@@ -53,7 +53,7 @@ public class MainsceneDataManager : MonoBehaviour
         else
         {
             MainSceneDataJson = File.ReadAllText(Application.persistentDataPath + "/MainsceneData.json");
-            if (MainSceneDataJson == null)
+            if (string.IsNullOrEmpty(MainSceneDataJson))
             {
                 noData = true;
             }

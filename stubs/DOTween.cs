@@ -163,11 +163,11 @@ namespace DG.Tweening
                     if (autoKill && owner == null) Kill(false);
                     return;
                 }
+                position -= duration;
+                if (loopType == LoopType.Restart) Rewind();
                 onStepComplete?.Invoke();
                 if (!active || !playing) return;
-                position -= duration;
                 if (duration <= 0f) { position = 0f; break; }
-                if (loopType == LoopType.Restart) Rewind();
             }
             Apply(position, loopType == LoopType.Yoyo && completedLoops % 2 == 1);
             onUpdate?.Invoke();
@@ -224,6 +224,7 @@ namespace DG.Tweening
         internal readonly List<KeyValuePair<float, TweenCallback>> callbacks = new List<KeyValuePair<float, TweenCallback>>();
         float lastAppendStart;
         float applied = -1f;
+        bool appliedBack;
         readonly HashSet<Tween> begun = new HashSet<Tween>();
 
         internal Sequence() { ease = Ease.Linear; }
@@ -267,11 +268,13 @@ namespace DG.Tweening
                 float local = Mathf.Clamp(t - start, 0f, tw.Duration());
                 events.Add(new KeyValuePair<float, Action>(start, () => SetNested(tw, local)));
             }
+            // Callbacks passed fire in the direction of play; a new loop (or the turn of a yoyo) fires the one at its start too.
+            bool fresh = applied < 0f || yoyoBack != appliedBack;
             foreach (var cb in callbacks)
-                if (cb.Key <= t && cb.Key > applied || (applied < 0f && cb.Key <= t && cb.Key == 0f))
+                if (yoyoBack ? cb.Key >= t && (fresh || cb.Key < applied) : cb.Key <= t && (fresh || cb.Key > applied))
                     events.Add(new KeyValuePair<float, Action>(cb.Key, () => cb.Value()));
-            foreach (var e in events.OrderBy(e => e.Key)) e.Value();
-            applied = t;
+            foreach (var e in events.OrderBy(e => yoyoBack ? -e.Key : e.Key)) e.Value();
+            applied = t; appliedBack = yoyoBack;
         }
 
         static void SetNested(Tween tw, float local)

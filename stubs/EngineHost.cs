@@ -224,7 +224,9 @@ namespace UnityEngine
         /// <summary>Destroys every object, kept ones too, and clears time, input, scenes, prefabs and errors.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in gameObjects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
+            // Twice: an OnDestroy may look a singleton up again and so make a new object.
+            for (int pass = 0; pass < 2; pass++)
+                foreach (GameObject go in gameObjects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             gameObjects.Clear();
             destroyQueue.Clear(); scheduled.Clear(); invokes.Clear(); pendingAwake.Clear();
             Scenes.Clear(); Prefabs.Clear(); Errors.Clear();

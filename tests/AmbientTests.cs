@@ -1,0 +1,158 @@
+using System.Collections.Generic;
+using System.Linq;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.Playables;
+using Xunit;
+
+public class AmbientTests : SceneryTest
+{
+    [Theory]
+    [InlineData(5, 12, false, "0101 day day white day 5 0")]
+    [InlineData(5, 22, true, "1010 night night blue night 5 0")]
+    [InlineData(20, 5, false, "1010 night night blue night 20 1")]
+    public void SceneryFollowsTheHourAndUnlocksFollowTheDayOrAVisit(int day, int hour, bool visited, string shown)
+    {
+        SetDate(day, hour);
+        if (visited) DateModel.instance.visitedActivity(10);
+        Sprite dayLook = Look("day"), nightLook = Look("night");
+        var dayGradient = new Gradient();
+        var shows = new GameObject[4];
+        main_SwapDayNight swap = null;
+        BuilderWindow window = null;
+        main_TintDayNight tint = null;
+        main_SnowDayNight snow = null;
+        main_MoonPhases moon = null;
+        main_Carousel carousel = null;
+        main_Reindeer deer = null;
+        EngineHost.Build(() =>
+        {
+            shows[0] = New<main_HideDayNight>("Lights").gameObject;
+            shows[1] = New<main_HideDayNight>("Sun").gameObject;
+            shows[1].GetComponent<main_HideDayNight>().hideDuringDay = false;
+            for (int i = 2; i < 4; i++)
+            {
+                var until = New<MainsceneHideUntilDay>("Sleigh" + i);
+                until.hideUntilDay = 10;
+                until.showUntilDayReached = i == 3;
+                shows[i] = until.gameObject;
+            }
+            swap = New<main_SwapDayNight>("House", typeof(SpriteRenderer));
+            swap.dayTexture = dayLook; swap.nightTexture = nightLook;
+            window = New<BuilderWindow>("Window", typeof(SpriteRenderer));
+            window.spriteRenderer = window.GetComponent<SpriteRenderer>();
+            window.daySprite = dayLook; window.nightSprite = nightLook;
+            tint = New<main_TintDayNight>("Tree", typeof(SpriteRenderer));
+            tint.myColor = Color.blue;
+            snow = New<main_SnowDayNight>("Snow", typeof(ParticleSystem));
+            snow.dayGradient = dayGradient; snow.nightGradient = new Gradient();
+            moon = New<main_MoonPhases>("Moon", typeof(SpriteRenderer));
+            moon.MoonSprites = Enumerable.Range(1, 25).Select(i => Look(i.ToString())).ToList();
+            carousel = New<main_Carousel>("Carousel", typeof(Animator));
+            carousel.carouselAnimators = new List<Animator> { carousel.GetComponent<Animator>() };
+            deer = New<main_Reindeer>("Reindeer", typeof(Animator));
+            deer.loopRange = Vector2.one;
+        });
+        EngineHost.Frame();
+
+        Assert.Equal(shown, string.Join(" ", string.Concat(shows.Select(g => g.activeSelf ? 1 : 0)), swap.GetComponent<SpriteRenderer>().sprite.name,
+            window.spriteRenderer.sprite.name, tint.GetComponent<SpriteRenderer>().color == Color.blue ? "blue" : "white",
+            snow.GetComponent<ParticleSystem>().colorOverLifetime.color.gradient == dayGradient ? "day" : "night",
+            moon.GetComponent<SpriteRenderer>().sprite.name, carousel.carouselAnimators[0].speed));
+        EngineHost.RunFor(1.1f);
+        Assert.Equal(shown.Contains("night") ? new[] { "IsNight", "Graze" } : new[] { "Graze" }, deer.GetComponent<Animator>().triggers);
+    }
+
+    [Fact]
+    public void WalkersWalkPauseAndTurnBackAndTheVillagersDrinkLookAroundAndSparkle()
+    {
+        main_Walker walker = null;
+        main_WalkerGroup skaters = null;
+        Animator drinker = null, glogg = null, bear = null;
+        SpriteRenderer steam = null;
+        PlayableDirector sparkle = null;
+        var pairs = new List<GameObject>[2];
+        EngineHost.Build(() =>
+        {
+            walker = New<main_Walker>("Walker", typeof(SpriteRenderer), typeof(Animator));
+            walker.endPos = new Vector3(3f, 0f, 0f);
+            skaters = New<main_WalkerGroup>("Skaters");
+            skaters.endX = -2f;
+            skaters.myAnimators = new List<Animator> { New<Animator>("Skater") };
+            walker.loopPauseRange = skaters.loopPauseRange = new Vector2(0.5f, 0.5f);
+            walker.loopType = skaters.loopType = LoopType.Yoyo;
+            (drinker = New<Animator>("Drinker")).gameObject.AddComponent<main_BakeryDrink>().loopPauseRange = Vector2.one;
+            var drink = (glogg = New<Animator>("Glogg")).gameObject.AddComponent<main_Glogg>();
+            drink.loopPauseRange = Vector2.one;
+            drink.Steam = steam = New<SpriteRenderer>("Steam");
+            (bear = New<Animator>("Bear")).gameObject.AddComponent<main_PolarBear>().loopRange = Vector2.one;
+            var stand = New<main_GloggSequencer>("GloggStand");
+            for (int i = 0; i < 2; i++) pairs[i] = Enumerable.Range(0, 3).Select(n => Obj("Glogger" + n, 0f, 0f)).ToList();
+            stand.Drinkers = pairs[0].ToList();
+            stand.Steams = pairs[1].ToList();
+            sparkle = New<PlayableDirector>("Sparkle");
+            sparkle.duration = 9.0;
+            var random = sparkle.gameObject.AddComponent<sparkleRandom>();
+            random.myDirector = sparkle;
+            random.myAnimator = Anim(sparkle);
+        });
+        Assert.InRange(sparkle.time, 2.0 / 12, 98.0 / 12);
+        Animator legs = walker.GetComponent<Animator>(), skater = skaters.myAnimators[0];
+
+        EngineHost.RunFor(0.5f);
+        Assert.InRange(walker.transform.position.x, 0.9f, 2.1f);
+        Assert.InRange(skaters.transform.position.x, -1.4f, -0.6f);
+        Assert.Equal(new[] { 1f, 1f }, new[] { legs.speed, skater.speed });
+        EngineHost.RunFor(0.8f);
+        Assert.Equal(new[] { 3f, -2f, 0f, 0f }, new[] { walker.transform.position.x, skaters.transform.position.x, legs.speed, skater.speed });
+        Assert.Contains("SwitchWalker", skater.triggers);
+        Assert.Equal(new[] { "Drink", "Drink", "MoveBear" }, drinker.triggers.Concat(glogg.triggers).Concat(bear.triggers));
+        Assert.True(steam.color.a < 0.1f);
+
+        EngineHost.RunFor(0.5f);
+        Assert.InRange(walker.transform.position.x, 1f, 2.9f);
+        Assert.InRange(skaters.transform.position.x, -1.9f, -0.5f);
+        Assert.True(walker.GetComponent<SpriteRenderer>().flipX);
+        Assert.Equal(new[] { 1f, 1f, -1f }, new[] { legs.speed, skater.speed, skaters.transform.localScale.x });
+        Assert.InRange(pairs[0].Count(d => d.activeSelf), 2, 3);
+        Assert.Equal(pairs[0].Select(d => d.activeSelf), pairs[1].Select(d => d.activeSelf));
+        EngineHost.RunFor(7.5f);
+        Assert.True(sparkle.state == PlayState.Playing && sparkle.time < 9.0);
+        Assert.Equal(new[] { 0f, 2f, 9f }, new[] { steam.color.a, drinker.triggers.Count, bear.triggers.Count });
+    }
+
+    static void Near(Vector3 expected, Vector3 actual) { Assert.True(expected == actual, expected + " != " + actual); }
+
+    [Fact]
+    public void TheCameraPansWithADragWithinItsLimitsUnlessLockedScrollsToAPointAndTheLayersFollow()
+    {
+        var camera = Cam(typeof(ScrollingSceneCamera), typeof(ParalaxHelper)).GetComponent<ScrollingSceneCamera>();
+        camera.minPosition = new Vector2(-5f, -10f);
+        camera.maxPosition = new Vector2(30f, 2f);
+        var layers = camera.GetComponent<ParalaxHelper>();
+        layers.level4 = Obj("Far", 0f, 0f); layers.level3 = Obj("Mid", 0f, 0f); layers.level2 = Obj("Near", 0f, 0f); layers.level1 = Obj("Front", 0f, 0f);
+        layers.level1margin = 2f;
+        layers.worldBoundsX = new Vector2(-20f, 20f);
+        float unit = 10f / 1080f, edge = 20f - 5f * 16f / 9f;
+
+        EngineHost.MouseAt(960f, 540f); EngineHost.MouseButton(0, true); EngineHost.Frame();
+        EngineHost.MouseAt(760f, 640f); EngineHost.Frame();
+        Near(new Vector3(200f * unit, -100f * unit, -10f), camera.transform.position);
+        EngineHost.MouseAt(-5000f, 2000f); EngineHost.Frame();
+        Near(new Vector3(30f, -10f, -10f), camera.transform.position);
+        Near(new Vector3(2f * ((30f + edge) / edge - 1f), -10f * 0.48f, 0f), layers.level1.transform.position);
+        EngineHost.MouseButton(0, false); EngineHost.Frame();
+
+        camera.LockCamera = true;
+        EngineHost.MouseAt(960f, 540f); EngineHost.MouseButton(0, true); EngineHost.Frame();
+        EngineHost.MouseAt(1500f, 300f); EngineHost.Frame();
+        Near(new Vector3(30f, -10f, -10f), camera.transform.position);
+
+        camera.ScrollTo(new Vector3(25.65f, -8.1f, -10f), 1f);
+        EngineHost.RunFor(0.5f);
+        Assert.InRange(camera.transform.position.x, 25.7f, 29.9f);
+        EngineHost.RunFor(0.55f);
+        Near(new Vector3(25.65f, -8.1f, -10f), camera.transform.position);
+        Assert.Equal(-8.1f * 0.24f, layers.level2.transform.position.y, 3);
+    }
+}
