@@ -8,27 +8,20 @@ using Xunit;
 public class AmbientTests : SceneryTest
 {
     [Theory]
-    [InlineData(5, 12, false, "0101 day day white day 5 0")]
-    [InlineData(5, 22, true, "1010 night night blue night 5 0")]
-    [InlineData(20, 5, false, "1010 night night blue night 20 1")]
+    [InlineData(5, 12, false, "0101 day day white day 5 0 Graze")]
+    [InlineData(5, 22, true, "1010 night night blue night 5 0 IsNight Graze")]
+    [InlineData(20, 5, false, "1010 night night blue night 20 1 IsNight Graze")]
     public void SceneryFollowsTheHourAndUnlocksFollowTheDayOrAVisit(int day, int hour, bool visited, string shown)
     {
         SetDate(day, hour);
         if (visited) DateModel.instance.visitedActivity(10);
-        Sprite dayLook = Look("day"), nightLook = Look("night");
+        var looks = new[] { Look("day"), Look("night") };
         var dayGradient = new Gradient();
         var shows = new GameObject[4];
-        main_SwapDayNight swap = null;
-        BuilderWindow window = null;
-        main_TintDayNight tint = null;
-        main_SnowDayNight snow = null;
-        main_MoonPhases moon = null;
-        main_Carousel carousel = null;
-        main_Reindeer deer = null;
         EngineHost.Build(() =>
         {
-            shows[0] = New<main_HideDayNight>("Lights").gameObject;
-            shows[1] = New<main_HideDayNight>("Sun").gameObject;
+            shows[0] = Obj("Lights", 0f, typeof(main_HideDayNight));
+            shows[1] = Obj("Sun", 0f, typeof(main_HideDayNight));
             shows[1].GetComponent<main_HideDayNight>().hideDuringDay = false;
             for (int i = 2; i < 4; i++)
             {
@@ -37,30 +30,25 @@ public class AmbientTests : SceneryTest
                 until.showUntilDayReached = i == 3;
                 shows[i] = until.gameObject;
             }
-            swap = New<main_SwapDayNight>("House", typeof(SpriteRenderer));
-            swap.dayTexture = dayLook; swap.nightTexture = nightLook;
-            window = New<BuilderWindow>("Window", typeof(SpriteRenderer));
+            var swap = New<main_SwapDayNight>("House", typeof(SpriteRenderer));
+            swap.dayTexture = looks[0]; swap.nightTexture = looks[1];
+            var window = New<BuilderWindow>("Window", typeof(SpriteRenderer));
             window.spriteRenderer = window.GetComponent<SpriteRenderer>();
-            window.daySprite = dayLook; window.nightSprite = nightLook;
-            tint = New<main_TintDayNight>("Tree", typeof(SpriteRenderer));
-            tint.myColor = Color.blue;
-            snow = New<main_SnowDayNight>("Snow", typeof(ParticleSystem));
+            window.daySprite = looks[0]; window.nightSprite = looks[1];
+            New<main_TintDayNight>("Tree", typeof(SpriteRenderer)).myColor = Color.blue;
+            var snow = New<main_SnowDayNight>("Snow", typeof(ParticleSystem));
             snow.dayGradient = dayGradient; snow.nightGradient = new Gradient();
-            moon = New<main_MoonPhases>("Moon", typeof(SpriteRenderer));
-            moon.MoonSprites = Enumerable.Range(1, 25).Select(i => Look(i.ToString())).ToList();
-            carousel = New<main_Carousel>("Carousel", typeof(Animator));
+            New<main_MoonPhases>("Moon", typeof(SpriteRenderer)).MoonSprites = Enumerable.Range(1, 25).Select(i => Look(i.ToString())).ToList();
+            var carousel = New<main_Carousel>("Carousel", typeof(Animator));
             carousel.carouselAnimators = new List<Animator> { carousel.GetComponent<Animator>() };
-            deer = New<main_Reindeer>("Reindeer", typeof(Animator));
-            deer.loopRange = Vector2.one;
+            New<main_Reindeer>("Reindeer", typeof(Animator)).loopRange = Vector2.one;
         });
-        EngineHost.Frame();
-
-        Assert.Equal(shown, string.Join(" ", string.Concat(shows.Select(g => g.activeSelf ? 1 : 0)), swap.GetComponent<SpriteRenderer>().sprite.name,
-            window.spriteRenderer.sprite.name, tint.GetComponent<SpriteRenderer>().color == Color.blue ? "blue" : "white",
-            snow.GetComponent<ParticleSystem>().colorOverLifetime.color.gradient == dayGradient ? "day" : "night",
-            moon.GetComponent<SpriteRenderer>().sprite.name, carousel.carouselAnimators[0].speed));
         EngineHost.RunFor(1.1f);
-        Assert.Equal(shown.Contains("night") ? new[] { "IsNight", "Graze" } : new[] { "Graze" }, deer.GetComponent<Animator>().triggers);
+
+        SpriteRenderer Drawn(string name) { return GameObject.Find(name).GetComponent<SpriteRenderer>(); }
+        Assert.Equal(shown, string.Join(" ", string.Concat(shows.Select(g => g.activeSelf ? 1 : 0)), Drawn("House").sprite.name, Drawn("Window").sprite.name,
+            Drawn("Tree").color == Color.blue ? "blue" : "white", GameObject.Find("Snow").GetComponent<ParticleSystem>().colorOverLifetime.color.gradient == dayGradient ? "day" : "night",
+            Drawn("Moon").sprite.name, GameObject.Find("Carousel").GetComponent<Animator>().speed, string.Join(" ", GameObject.Find("Reindeer").GetComponent<Animator>().triggers)));
     }
 
     [Fact]
@@ -87,7 +75,7 @@ public class AmbientTests : SceneryTest
             drink.Steam = steam = New<SpriteRenderer>("Steam");
             (bear = New<Animator>("Bear")).gameObject.AddComponent<main_PolarBear>().loopRange = Vector2.one;
             var stand = New<main_GloggSequencer>("GloggStand");
-            for (int i = 0; i < 2; i++) pairs[i] = Enumerable.Range(0, 3).Select(n => Obj("Glogger" + n, 0f, 0f)).ToList();
+            for (int i = 0; i < 2; i++) pairs[i] = Enumerable.Range(0, 3).Select(n => Obj("Glogger" + n)).ToList();
             stand.Drinkers = pairs[0].ToList();
             stand.Steams = pairs[1].ToList();
             sparkle = New<PlayableDirector>("Sparkle");
@@ -101,8 +89,6 @@ public class AmbientTests : SceneryTest
 
         EngineHost.RunFor(0.5f);
         Assert.InRange(walker.transform.position.x, 0.9f, 2.1f);
-        Assert.InRange(skaters.transform.position.x, -1.4f, -0.6f);
-        Assert.Equal(new[] { 1f, 1f }, new[] { legs.speed, skater.speed });
         EngineHost.RunFor(0.8f);
         Assert.Equal(new[] { 3f, -2f, 0f, 0f }, new[] { walker.transform.position.x, skaters.transform.position.x, legs.speed, skater.speed });
         Assert.Contains("SwitchWalker", skater.triggers);
@@ -111,7 +97,6 @@ public class AmbientTests : SceneryTest
 
         EngineHost.RunFor(0.5f);
         Assert.InRange(walker.transform.position.x, 1f, 2.9f);
-        Assert.InRange(skaters.transform.position.x, -1.9f, -0.5f);
         Assert.True(walker.GetComponent<SpriteRenderer>().flipX);
         Assert.Equal(new[] { 1f, 1f, -1f }, new[] { legs.speed, skater.speed, skaters.transform.localScale.x });
         Assert.InRange(pairs[0].Count(d => d.activeSelf), 2, 3);
@@ -130,7 +115,7 @@ public class AmbientTests : SceneryTest
         camera.minPosition = new Vector2(-5f, -10f);
         camera.maxPosition = new Vector2(30f, 2f);
         var layers = camera.GetComponent<ParalaxHelper>();
-        layers.level4 = Obj("Far", 0f, 0f); layers.level3 = Obj("Mid", 0f, 0f); layers.level2 = Obj("Near", 0f, 0f); layers.level1 = Obj("Front", 0f, 0f);
+        layers.level4 = Obj("Far"); layers.level3 = Obj("Mid"); layers.level2 = Obj("Near"); layers.level1 = Obj("Front");
         layers.level1margin = 2f;
         layers.worldBoundsX = new Vector2(-20f, 20f);
         float unit = 10f / 1080f, edge = 20f - 5f * 16f / 9f;

@@ -10,8 +10,8 @@ public class GnomeTests : SceneryTest
     static GnomeTracker Tracker()
     {
         var tracker = New<GnomeTracker>("GnomeTracker");
-        tracker.gnomeHint = Obj("Hint", 0f, 0f);
-        tracker.gnomeCongrats = Obj("Congrats", 0f, 0f);
+        tracker.gnomeHint = Obj("Hint");
+        tracker.gnomeCongrats = Obj("Congrats");
         tracker.gnomeHint.SetActive(false);
         tracker.gnomeCongrats.SetActive(false);
         return tracker;
@@ -63,7 +63,7 @@ public class GnomeTests : SceneryTest
             Tracker();
             hint = Tappable<GnomeHint>("HintGnome", "Untagged", 0, 0f);
             hint.gnomeAnimator = Anim(hint);
-            hint.hintPrompt = Obj("Prompt", 0f, 0f);
+            hint.hintPrompt = Obj("Prompt");
             hint.hintPrompt.SetActive(false);
             hint.hintActive = true;
         };
@@ -82,12 +82,13 @@ public class GnomeTests : SceneryTest
     [Theory]
     [InlineData("01", "1010", "Hidden Found Hidden Off")]
     [InlineData("1111111111111111111111111", "0000", "Sign Sign Sign Off")]
-    public void EachSceneShowsTheGnomesOfTheDaysReachedAndTheFoundOnesJumpOnATap(string found, string village, string house)
+    public void ScenesShowTheGnomesOfDaysReachedTheFoundJumpAndTheBigGnomeWavesOrLeadsToTheReward(string found, string village, string house)
     {
         Found(found);
         SetDate(3, 12);
         var gnomes = new main_Gnome[4];
         var homeGnomes = new hb_Gnome[4];
+        SwfClipController big = null;
         EngineHost.Build(() =>
         {
             Cam();
@@ -103,6 +104,9 @@ public class GnomeTests : SceneryTest
             Set(New<MainsceneGnomeStartState>("GnomeStart"), "myGnomies", gnomes);
             New<HomebaseInteraction>("Interaction");
             Tappable<hb_GnomeSequencer>("GnomeSign", "HomebaseEEClickToPlay", 5, 6f).Gnomes = homeGnomes.Select(g => g.gameObject).ToArray();
+            Loader();
+            big = Tappable<SwfClipController>("BigGnome", "HomebaseEEClickToPlay", 5, -6f, typeof(AudioSource), typeof(hb_BigGnome));
+            big.clipLength = 3.7f;
         });
         EngineHost.Frame();
         Assert.Equal(village, string.Concat(gnomes.Select(g => g.gameObject.activeSelf ? 1 : 0)));
@@ -115,32 +119,16 @@ public class GnomeTests : SceneryTest
         string jumps = string.Concat(homeGnomes.Select(g => g.myState >= GnomeStates.Found ? 1 : 0));
         Assert.Equal(jumps, string.Concat(rose.Select(r => r ? 1 : 0)));
         Assert.Equal(jumps, string.Concat(homeGnomes.Select(g => g.GetComponent<AudioSource>().isPlaying ? 1 : 0)));
-    }
 
-    [Fact]
-    public void TheBigGnomeWavesUntilAllAreFoundThenConductsAndLeadsToTheReward()
-    {
-        SetDate(25, 12);
-        SwfClipController swf = null;
-        EngineHost.Scenes["Homebase"] = () =>
+        if (found.Length < 25)
         {
-            Cam();
-            New<HomebaseInteraction>("Interaction");
-            swf = Tappable<SwfClipController>("BigGnome", "HomebaseEEClickToPlay", 5, 0f, typeof(AudioSource));
-            swf.clipLength = 3.7f;
-            swf.gameObject.AddComponent<hb_BigGnome>();
-        };
-        EngineHost.Build(Loader);
-        Load("Homebase");
-        Tap(0f);
-        Assert.True(swf.currentSequence == "wave" && swf.isPlaying && swf.GetComponent<AudioSource>().isPlaying);
-
-        Found(new string('1', 25));
-        Load("Homebase");
-        Assert.Equal("conduct", swf.currentSequence);
-        Assert.True(EngineHost.RunUntil(() => !swf.isPlaying, 300));
-        Assert.True(EngineHost.RunUntil(() => swf.isPlaying, 480));
-        Tap(0f);
+            Tap(-6f);
+            Assert.True(big.currentSequence == "wave" && big.isPlaying && big.GetComponent<AudioSource>().isPlaying);
+            return;
+        }
+        Assert.Equal("conduct", big.currentSequence);
+        Assert.True(EngineHost.RunUntil(() => !big.isPlaying, 300) && EngineHost.RunUntil(() => big.isPlaying, 480));
+        Tap(-6f);
         Assert.True(Loaded("GnomeReward"));
     }
 }

@@ -1,9 +1,9 @@
 using System;
-using System.IO;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -12,19 +12,19 @@ using UnityEngine.UI;
 /// </summary>
 public abstract class SceneryTest : EngineTest
 {
-    protected static GameObject Obj(string name, float x, float y, params Type[] types)
+    protected static GameObject Obj(string name, float x = 0f, params Type[] types)
     {
         var go = new GameObject(name, types);
-        go.transform.position = new Vector3(x, y, 0f);
+        go.transform.position = new Vector3(x, 0f, 0f);
         return go;
     }
 
-    protected static T New<T>(string name, params Type[] types) where T : Component { return Obj(name, 0f, 0f, types).AddComponent<T>(); }
+    protected static T New<T>(string name, params Type[] types) where T : Component { return Obj(name, 0f, types).AddComponent<T>(); }
 
     /// <summary>An object with a 1x1 box collider at (x, 0), tagged and layered as the scene sets it.</summary>
     protected static T Tappable<T>(string name, string tag, int layer, float x, params Type[] types) where T : Component
     {
-        GameObject go = Obj(name, x, 0f, types);
+        GameObject go = Obj(name, x, types);
         go.tag = tag;
         go.layer = layer;
         go.AddComponent<BoxCollider2D>();
@@ -35,15 +35,15 @@ public abstract class SceneryTest : EngineTest
     protected static Camera Cam(params Type[] extra)
     {
         new GameObject("EventSystem", typeof(EventSystem));
-        GameObject go = Obj("Main Camera", 0f, 0f, typeof(Camera));
+        GameObject go = Obj("Main Camera", 0f, typeof(Camera));
         go.tag = "MainCamera";
         go.transform.position = new Vector3(0f, 0f, -10f);
         foreach (Type t in extra) go.AddComponent(t);
         return go.GetComponent<Camera>();
     }
 
-    protected static Vector3 ScreenAt(float x, float y = 0f) { return Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f)); }
-    protected static void Tap(float x, float y = 0f) { Vector3 s = ScreenAt(x, y); EngineHost.Click(s.x, s.y); }
+    protected static Vector3 ScreenAt(float x) { return Camera.main.WorldToScreenPoint(new Vector3(x, 0f, 0f)); }
+    protected static void Tap(float x) { Vector3 s = ScreenAt(x); EngineHost.Click(s.x, s.y); }
 
     /// <summary>A press at x and a release 20 pixels away.</summary>
     protected static void Drag(float x)
@@ -56,7 +56,7 @@ public abstract class SceneryTest : EngineTest
     /// <summary>Sets a serialized field, private ones too, as the scene file does.</summary>
     protected static void Set(object target, string field, object value)
     {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     /// <summary>The calendar at the given December 2020 day and hour, through DateModel's override.</summary>
@@ -74,10 +74,10 @@ public abstract class SceneryTest : EngineTest
         return a;
     }
 
-    /// <summary>The persistent loader with its canvas, bar and transition, as the first scene holds it.</summary>
+    /// <summary>The persistent loader with its canvas, bar and transition.</summary>
     protected static void Loader()
     {
-        GameObject canvas = Obj("LoaderCanvas", 0f, 0f, typeof(LoaderCanvas), typeof(Slider), typeof(TextMeshProUGUI), typeof(LoadingBar));
+        GameObject canvas = Obj("LoaderCanvas", 0f, typeof(LoaderCanvas), typeof(Slider), typeof(TextMeshProUGUI), typeof(LoadingBar));
         LoaderManager loader = New<LoaderManager>("Loader", typeof(Animator));
         loader.loaderCanvas = canvas.GetComponent<LoaderCanvas>();
         loader.loadingBar = canvas.GetComponent<LoadingBar>();
@@ -86,11 +86,6 @@ public abstract class SceneryTest : EngineTest
         loader.loaderTransition = loader.GetComponent<Animator>();
     }
 
-    protected static bool Loaded(string scene)
-    {
-        return EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == scene, 300);
-    }
-
-    protected static void Load(string scene) { UnityEngine.SceneManagement.SceneManager.LoadScene(scene); EngineHost.Frames(2); }
-    protected static string DataFile(string name) { return Path.Combine(Application.persistentDataPath, name); }
+    protected static bool Loaded(string scene) { return EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == scene, 300); }
+    protected static void Load(string scene) { SceneManager.LoadScene(scene); EngineHost.Frames(2); }
 }

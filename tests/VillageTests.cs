@@ -27,26 +27,47 @@ public class VillageTests : SceneryTest
     string Shown() { return carousel.carouselAnimators[0].speed + " " + window.GetComponent<SpriteRenderer>().sprite.name; }
 
     [Fact]
-    public void VillageTapsToggleCycleAndPlayAndTheStatesAreSaved()
+    public void AVillageTapGoesToTheTopLayerATieToABaubleOrAPlayableNeverAToggleAndStatesAreSaved()
     {
         SetDate(15, 12);
         MainSceneClock clock = null;
+        main_KittenLeap kitten = null;
+        main_KissingElves elves = null;
         EngineHost.Build(() =>
         {
+            Loader();
             Village();
+            Tappable<main_Carousel>("Shutter", "MainsceneEEToggle", 5, 2f).carouselAnimators = new List<Animator>();
             clock = Tappable<MainSceneClock>("Clock", "MainsceneEEClickToPlay", 5, -2f, typeof(AudioSource));
-            clock.hourHand = clock.minuteHand = Obj("Hands", -2f, 2f);
+            clock.hourHand = clock.minuteHand = Obj("Hands");
+            Tappable<main_Carousel>("Lantern", "MainsceneEEToggle", 5, 4f).carouselAnimators = new List<Animator>();
+            kitten = Tappable<main_KittenLeap>("Kitten", "MainsceneEEClickToPlay", 8, 4f);
+            kitten.myAnimator = Anim(kitten, "kitten_rest");
+            var bauble = Tappable<Bauble>("Bauble3", "Bauble", 4, 6f, typeof(SpriteRenderer));
+            bauble.baubleBG = bauble.GetComponent<SpriteRenderer>();
+            bauble.dayText = New<TMPro.TextMeshPro>("Day");
+            bauble.day = 3;
+            bauble.sceneToNavigateTo = "Day3";
+            elves = Tappable<main_KissingElves>("Elves", "MainsceneEEClickToPlay", 4, 6f);
+            elves.myAnimator = Anim(elves, "idle");
         });
         EngineHost.Frame();
         Quaternion hands = clock.minuteHand.transform.rotation;
 
-        Tap(0f); Tap(2f); Tap(-2f);
+        foreach (float x in new[] { 0f, 2f, -2f, 4f }) Tap(x);
+        Drag(2f);
         EngineHost.RunFor(1f);
         Assert.True(clock.GetComponent<AudioSource>().isPlaying && Quaternion.Angle(hands, clock.minuteHand.transform.rotation) > 10f);
         EngineHost.RunFor(1.2f);
         Assert.Equal("1 b", Shown());
-        var saved = JsonUtility.FromJson<MainsceneDataObjectDictionaryArray>(File.ReadAllText(DataFile("MainsceneData.json"))).items;
+        Assert.Equal(new[] { "Leap" }, kitten.myAnimator.triggers);
+        var saved = JsonUtility.FromJson<MainsceneDataObjectDictionaryArray>(File.ReadAllText(Application.persistentDataPath + "/" + "MainsceneData.json")).items;
         Assert.Equal("Carousel=1 Window=1", string.Join(" ", saved.Select(i => i.key + "=" + i.value)));
+
+        Tap(6f);
+        Assert.Empty(elves.myAnimator.triggers);
+        Assert.True(DateModel.instance.VisitedActivities[2]);
+        Assert.True(Loaded("Day3"));
     }
 
     [Theory]
@@ -55,7 +76,7 @@ public class VillageTests : SceneryTest
     [InlineData("{\"items\":[{\"key\":\"Carousel\",\"value\":1},{\"key\":\"Window\",\"value\":2},{\"key\":\"Rug\",\"value\":1}]}", "1 c b")]
     public void VillageAndHouseStatesComeBackAndAMissingOrEmptyFileGivesTheFirst(string file, string shown)
     {
-        if (file != null) foreach (string name in new[] { "MainsceneData.json", "HomebaseData.json" }) File.WriteAllText(DataFile(name), file);
+        if (file != null) foreach (string name in new[] { "MainsceneData.json", "HomebaseData.json" }) File.WriteAllText(Application.persistentDataPath + "/" + name, file);
         SetDate(15, 12);
         hb_EasterEggCycle rug = null;
         EngineHost.Build(() =>
@@ -69,42 +90,5 @@ public class VillageTests : SceneryTest
         });
         EngineHost.Frame();
         Assert.Equal(shown, Shown() + " " + rug.GetComponent<SpriteRenderer>().sprite.name);
-    }
-
-    [Fact]
-    public void ATapGoesToTheHighestLayerAndATieToABaubleOrAPlayableNeverAToggle()
-    {
-        SetDate(15, 12);
-        main_KittenLeap kitten = null;
-        main_KissingElves elves = null;
-        EngineHost.Build(() =>
-        {
-            Loader();
-            Village();
-            window.gameObject.layer = 3;
-            window.transform.position = new Vector3(-3f, 0f, 0f);
-            Tappable<main_Carousel>("Lantern", "MainsceneEEToggle", 3, -3f).carouselAnimators = new List<Animator>();
-            kitten = Tappable<main_KittenLeap>("Kitten", "MainsceneEEClickToPlay", 8, 0f);
-            kitten.myAnimator = Anim(kitten, "kitten_rest");
-            var bauble = Tappable<Bauble>("Bauble3", "Bauble", 4, 3f, typeof(SpriteRenderer));
-            bauble.baubleBG = bauble.GetComponent<SpriteRenderer>();
-            bauble.dayText = New<TMPro.TextMeshPro>("Day");
-            bauble.day = 3;
-            bauble.sceneToNavigateTo = "Day3";
-            elves = Tappable<main_KissingElves>("Elves", "MainsceneEEClickToPlay", 4, 3f);
-            elves.myAnimator = Anim(elves, "idle");
-        });
-        EngineHost.Frame();
-
-        Tap(0f);
-        Tap(-3f);
-        Drag(-3f);
-        Assert.Equal(new[] { "Leap" }, kitten.myAnimator.triggers);
-        Assert.Equal("0 b", Shown());
-
-        Tap(3f);
-        Assert.Empty(elves.myAnimator.triggers);
-        Assert.True(DateModel.instance.VisitedActivities[2]);
-        Assert.True(Loaded("Day3"));
     }
 }
