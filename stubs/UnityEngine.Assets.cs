@@ -155,6 +155,7 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+            if (string.IsNullOrEmpty(path)) return null;
             if (EngineHost.Prefabs.TryGetValue(path, out Object prefab) && type.IsInstanceOfType(prefab)) return prefab;
             string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
             if (!Directory.Exists(dir)) return null;

@@ -134,10 +134,11 @@ namespace UnityEngine.Networking
             }
             catch (HttpRequestException e) { task = Task.FromException<HttpResponseMessage>(e); }
             // Looked at once a frame until the reply is in; a world reset drops it.
+            int sentFrame = Time.frameCount;
             Action poll = null;
             poll = () =>
             {
-                if (!task.IsCompleted) { EngineHost.Schedule(Time.time, poll); return; }
+                if (!task.IsCompleted || Time.frameCount == sentFrame) { EngineHost.Schedule(Time.time, poll); return; }
                 if (task.IsFaulted || task.IsCanceled)
                 {
                     isNetworkError = true;

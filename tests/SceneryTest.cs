@@ -77,9 +77,10 @@ public abstract class SceneryTest : EngineTest
     /// <summary>The persistent loader with its canvas, bar and transition.</summary>
     protected static void Loader()
     {
-        GameObject canvas = Obj("LoaderCanvas", 0f, typeof(LoaderCanvas), typeof(Slider), typeof(TextMeshProUGUI), typeof(LoadingBar));
+        GameObject canvas = Obj("LoaderCanvas", 0f, typeof(LoaderCanvas), typeof(Slider), typeof(TextMeshProUGUI), typeof(LoadingBar), typeof(Image));
         LoaderManager loader = New<LoaderManager>("Loader", typeof(Animator));
         loader.loaderCanvas = canvas.GetComponent<LoaderCanvas>();
+        loader.loaderCanvas.backgroundImage = canvas.GetComponent<Image>();
         loader.loadingBar = canvas.GetComponent<LoadingBar>();
         loader.loadingBar.slider = canvas.GetComponent<Slider>();
         loader.loadingBar.displayText = canvas.GetComponent<TextMeshProUGUI>();
