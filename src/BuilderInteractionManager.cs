@@ -497,6 +497,10 @@ public class BuilderInteractionManager : MonoBehaviour
     }
     public void LoadButton()
     {
+        // Reloads the saved design; BuildFromFile builds on top, so clear first without saving.
+        DisableEditModeIfActive();
+        builderManager.ClearDesign(false);
+        builderManager.BuildFromFile();
     }
 
     public void ClearButton()

@@ -138,7 +138,7 @@ namespace UnityEngine
             get
             {
                 string v = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
-                return string.IsNullOrEmpty(v) ? Path.Combine(Path.GetDirectoryName(typeof(Resources).Assembly.Location), "Resources") : v;
+                return string.IsNullOrEmpty(v) ? Path.Combine(Path.GetDirectoryName(new Uri(typeof(Resources).Assembly.CodeBase).LocalPath), "Resources") : v;
             }
         }
 
