@@ -345,10 +345,11 @@ public class GalleryTests : EngineTest
             edit.transform.position = new Vector3(-3f, -3f, 0f);
             edit.GetComponent<GalleryEditTree>().treeToEdit = "TreeBuilderData1";
             var loader = new GameObject("Loader", typeof(LoaderManager), typeof(Animator)).GetComponent<LoaderManager>();
-            var bar = new GameObject("LoaderCanvas", typeof(LoaderCanvas), typeof(LoadingBar), typeof(Slider), typeof(TextMeshProUGUI));
+            var bar = new GameObject("LoaderCanvas", typeof(LoaderCanvas), typeof(LoadingBar), typeof(Slider), typeof(TextMeshProUGUI), typeof(Image));
             bar.transform.SetParent(loader.transform);
             loader.loaderTransition = loader.GetComponent<Animator>();
             loader.loaderCanvas = bar.GetComponent<LoaderCanvas>();
+            loader.loaderCanvas.backgroundImage = bar.GetComponent<Image>();
             loader.loadingBar = bar.GetComponent<LoadingBar>();
             loader.loadingBar.slider = bar.GetComponent<Slider>();
             loader.loadingBar.displayText = bar.GetComponent<TextMeshProUGUI>();
