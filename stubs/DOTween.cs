@@ -336,9 +336,6 @@ namespace DG.Tweening
         }
 
         public static void Init() { }
-        /// <summary>The tweens alive now, for the host to read.</summary>
-        public static int TotalActiveTweens() { return tweens.Count(t => t.active); }
-        public static int TotalPlayingTweens() { return tweens.Count(t => t.active && t.playing); }
         public static Sequence Sequence() { return new Sequence(); }
         public static int KillAll(bool complete = false)
         {
@@ -440,12 +437,6 @@ namespace DG.Tweening
         }
         public static Sequence AppendInterval(this Sequence s, float interval) { s.duration += interval; return s; }
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { s.callbacks.Add(new KeyValuePair<float, TweenCallback>(s.duration, callback)); return s; }
-        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback)
-        {
-            s.callbacks.Add(new KeyValuePair<float, TweenCallback>(atPosition, callback));
-            s.duration = Math.Max(s.duration, atPosition);
-            return s;
-        }
     }
 
     public static class TweenExtensions
@@ -460,11 +451,8 @@ namespace DG.Tweening
         }
         public static void Goto(this Tween t, float to, bool andPlay = false) { t.GotoPosition(to, andPlay); }
         public static void Complete(this Tween t) { t.Complete(); if (t.autoKill) t.Kill(false); }
-        public static void TogglePause(this Tween t) { t.playing = !t.playing; }
         public static int CompletedLoops(this Tween t) { return t.completedLoops; }
         public static bool IsPlaying(this Tween t) { return t.active && t.playing && !t.complete; }
-        public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static bool IsComplete(this Tween t) { return t.complete; }
         public static float Duration(this Tween t, bool includeLoops = true) { return t.Duration(includeLoops); }
         public static float Elapsed(this Tween t, bool includeLoops = true) { return includeLoops ? t.completedLoops * t.duration + t.position : t.position; }
     }
@@ -474,10 +462,6 @@ namespace DG.Tweening
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
         {
             return DOTween.To(() => t.position, v => t.position = v, endValue, duration).Target(t);
-        }
-        public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false)
-        {
-            return DOTween.To(() => t.position.x, v => t.position = new Vector3(v, t.position.y, t.position.z), endValue, duration).Target(t);
         }
         public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false)
         {
@@ -548,10 +532,6 @@ namespace DG.Tweening
         public static Tweener DOAnchorPos3D(this RectTransform target, Vector3 endValue, float duration, bool snapping = false)
         {
             return DOTween.To(() => target.anchoredPosition3D, v => target.anchoredPosition3D = v, endValue, duration).Target(target);
-        }
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
-        {
-            return DOTween.To(() => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration).Target(target);
         }
     }
 }

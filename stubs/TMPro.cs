@@ -9,20 +9,13 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
-    public enum FontStyles { Normal = 0, Bold = 1, Italic = 2 }
 
-    public class TMP_FontAsset : UnityEngine.Object { }
 
     public class TMP_Text : MaskableGraphic
     {
         string content = "";
         public virtual string text { get { return content; } set { content = value ?? ""; } }
         public float fontSize = 36f;
-        public TMP_FontAsset font;
-        public FontStyles fontStyle;
-        public TextAlignmentOptions alignment;
-        public bool enableWordWrapping = true;
         public float alpha { get { return color.a; } set { color = new Color(color.r, color.g, color.b, value); } }
         public void SetText(string value) { text = value; }
         public void SetText(string format, float arg0) { text = format.Replace("{0}", arg0.ToString()); }
@@ -45,9 +38,7 @@ namespace TMPro
         [Serializable] public class SelectionEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public SubmitEvent onSubmit = new SubmitEvent();
         public SelectionEvent onSelect = new SelectionEvent();
-        public SelectionEvent onDeselect = new SelectionEvent();
         public int characterLimit;
         public TMP_Text textComponent;
         string content = "";
@@ -64,10 +55,8 @@ namespace TMPro
                 onValueChanged.Invoke(v);
             }
         }
-        public void SetTextWithoutNotify(string value) { content = value ?? ""; }
         public override void Select() { if (UnityEngine.EventSystems.EventSystem.current != null) base.Select(); else OnSelect(null); }
         public void OnSelect(UnityEngine.EventSystems.BaseEventData eventData) { onSelect.Invoke(content); }
-        public void ActivateInputField() { Select(); }
     }
 
     public class TMP_Dropdown : Selectable

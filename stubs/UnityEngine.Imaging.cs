@@ -43,10 +43,4 @@ namespace UnityEngine
             catch (System.ArgumentException) { return false; }
         }
     }
-
-    public static class ImageConversion
-    {
-        public static byte[] EncodeToPNG(this Texture2D tex) { return tex.EncodeToPNG(); }
-        public static bool LoadImage(this Texture2D tex, byte[] data) { return tex.LoadImage(data); }
-    }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public bool playOnAwake = true;
-        public Audio.AudioMixerGroup outputAudioMixerGroup;
         public float time;
         bool playing, paused;
         float delay;
@@ -29,7 +28,6 @@ namespace UnityEngine
         public void Play() { if (!paused) time = 0f; playing = true; paused = false; delay = 0f; }
         public void PlayDelayed(float seconds) { playing = true; paused = false; delay = seconds; time = 0f; }
         public void Pause() { if (playing) paused = true; playing = false; }
-        public void UnPause() { if (paused) playing = true; paused = false; }
         public void Stop() { playing = false; paused = false; time = 0f; }
         public void PlayOneShot(AudioClip c) { oneShots.Add(c); }
         public void PlayOneShot(AudioClip c, float volumeScale) { oneShots.Add(c); }
@@ -57,7 +55,6 @@ namespace UnityEngine
         public float emissionRate = 10f;
         public int particleCount;
         public bool isPlaying { get { return playing; } }
-        public bool isStopped { get { return !playing; } }
         public void Play() { playing = true; }
         public void Play(bool withChildren) { playing = true; }
         public void Stop() { playing = false; }
@@ -111,7 +108,6 @@ namespace UnityEngine.Audio
             return true;
         }
         public bool GetFloat(string name, out float value) { return exposedParameters.TryGetValue(name, out value); }
-        public bool ClearFloat(string name) { return exposedParameters.ContainsKey(name); }
         public AudioMixerSnapshot FindSnapshot(string name) { return new AudioMixerSnapshot { name = name, audioMixer = this }; }
         internal AudioMixerSnapshot currentSnapshot;
     }

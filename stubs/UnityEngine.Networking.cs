@@ -76,7 +76,6 @@ namespace UnityEngine.Networking
         public string url;
         public string method;
         public DownloadHandler downloadHandler = new DownloadHandler();
-        public UploadHandler uploadHandler;
         internal WWWForm form;
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         public long responseCode { get; private set; }
@@ -88,7 +87,6 @@ namespace UnityEngine.Networking
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET"); }
         public static UnityWebRequest Post(string uri, WWWForm formData) { return new UnityWebRequest(uri, "POST") { form = formData }; }
-        public void SetRequestHeader(string name, string value) { headers[name] = value; }
 
         /// <summary>The URL after UNITY_URL_MAP's prefix replacements.</summary>
         public static string Mapped(string url)

@@ -17,7 +17,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
         public bool IsValid() { return name != null; }
         public int buildIndex { get; internal set; }
     }
@@ -30,7 +29,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
         public static Scene GetActiveScene() { return active; }
-        public static int sceneCount { get { return active.name == null ? 0 : 1; } }
 
         /// <summary>Loads at the end of this frame, as Unity does.</summary>
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
@@ -95,7 +93,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public AsyncOperationStatus Status { get { return op == null ? AsyncOperationStatus.None : op.status; } }
         public float PercentComplete { get { return op == null ? 0f : op.done ? 1f : op.percent(); } }
         public object Result { get { return op?.result; } }
-        public Exception OperationException { get { return op?.error; } }
         public bool IsValid() { return op != null; }
         public event Action<AsyncOperationHandle> Completed
         {
@@ -160,7 +157,6 @@ namespace UnityEngine.AddressableAssets
             });
             return new AsyncOperationHandle<TObject>(op);
         }
-        public void ReleaseAsset() { }
     }
 
     public static class Addressables
