@@ -26,8 +26,6 @@ namespace UnityEngine
         public virtual int width { get; set; }
         public virtual int height { get; set; }
     }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public partial class Texture2D : Texture
@@ -66,33 +64,16 @@ namespace UnityEngine
             this.width = width; this.height = height; this.depth = depth;
             pixels = new Color[width * height];
         }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
         internal Color GetPixel(int x, int y) { return x >= 0 && y >= 0 && x < width && y < height ? pixels[y * width + x] : Color.black; }
         internal void Fill(Color c) { for (int i = 0; i < pixels.Length; i++) pixels[i] = c; }
         public bool Create() { return true; }
         public void Release() { }
     }
-    public enum RenderTextureFormat { ARGB32, Default }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
 
     public class Material : Object
     {
-        public Shader shader;
         public Color color = Color.white;
-        public Texture mainTexture;
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
-        public void SetFloat(string n, float value) { floats[n] = value; }
-        public float GetFloat(string n) { return floats.TryGetValue(n, out float v) ? v : 0f; }
-        public void SetColor(string n, Color value) { if (n == "_Color") color = value; else colors[n] = value; }
-        public Color GetColor(string n) { return n == "_Color" ? color : colors.TryGetValue(n, out Color v) ? v : Color.clear; }
     }
 
     /// <summary>A sprite: a rectangle of a texture, measured in world units at its pixels per unit.</summary>
@@ -227,15 +208,8 @@ namespace UnityEngine
         }
         /// <summary>Name order with numbers compared by value (cardFace_2 before cardFace_10), as a sprite sheet's order.</summary>
         static string NameKey(string name) { return System.Text.RegularExpressions.Regex.Replace(name, @"\d+", m => m.Value.PadLeft(10, '0')); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object
-        {
-            var r = new ResourceRequest { asset = Load<T>(path) };
-            r.Complete();
-            return r;
-        }
     }
 
-    public class ResourceRequest : AsyncOperation { public Object asset; }
 
     /// <summary>JsonUtility: public and [SerializeField] fields, as Unity's, through Newtonsoft.Json.</summary>
     public static class JsonUtility

@@ -42,11 +42,6 @@ namespace UnityEngine
         }
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
-    }
 
     /// <summary>Keeps what the scripts set; Play, Stop and Clear change isPlaying and the particle count.</summary>
     public class ParticleSystem : Component
@@ -95,7 +90,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object { public AudioMixer audioMixer; }
 
     /// <summary>Keeps its exposed float parameters; GetFloat is false for one it doesn't expose.</summary>
     public class AudioMixer : Object

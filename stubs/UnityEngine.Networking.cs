@@ -63,7 +63,6 @@ namespace UnityEngine.Networking
         public bool isDone { get; internal set; }
     }
 
-    public class UploadHandler { }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {

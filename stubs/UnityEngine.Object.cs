@@ -282,20 +282,7 @@ namespace UnityEngine
         public void Reset() { }
     }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public sealed class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float time) { seconds = time; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
     public sealed class Coroutine : YieldInstruction
@@ -324,7 +311,7 @@ namespace UnityEngine
             if (w is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
             if (w == null) return Time.frameCount > waitFrame;
-            if (w is WaitForSeconds || w is WaitForSecondsRealtime) return Time.time >= resumeTime - 1e-5f;
+            if (w is WaitForSeconds) return Time.time >= resumeTime - 1e-5f;
             if (w is Coroutine c) return c.done;
             if (w is AsyncOperation a) return a.isDone;
             if (w is CustomYieldInstruction y) return !y.keepWaiting;
@@ -346,7 +333,6 @@ namespace UnityEngine
                 waitingFor = y;
                 waitFrame = Time.frameCount;
                 if (y is WaitForSeconds ws) resumeTime = Time.time + ws.seconds;
-                if (y is WaitForSecondsRealtime wr) resumeTime = Time.time + wr.seconds;
                 if (y is CustomYieldInstruction cy && !cy.keepWaiting) continue;
                 return;
             }

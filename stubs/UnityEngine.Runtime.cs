@@ -15,11 +15,7 @@ namespace UnityEngine
         public static float frameStep = 1f / 60f;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float unscaledTime { get { return time; } }
         public static float fixedDeltaTime { get { return frameStep; } set { frameStep = value; } }
-        public static float realtimeSinceStartup { get { return time; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
         internal static void Advance() { deltaTime = frameStep * timeScale; time += deltaTime; frameCount++; }
@@ -31,7 +27,6 @@ namespace UnityEngine
         static readonly bool verbose = Environment.GetEnvironmentVariable("UNITY_LOG") == "1";
         public static void Log(object message) { if (verbose) Console.WriteLine(message); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { if (verbose) Console.WriteLine("Warning: " + message); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
@@ -66,10 +61,7 @@ namespace UnityEngine
         public static string dataPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return SystemInfo.deviceType == DeviceType.Handheld; } }
         public static string version = "1.0";
-        public static int targetFrameRate = -1;
         /// <summary>The URLs the game asked to open, kept for the host to read.</summary>
         public static readonly List<string> openedURLs = new List<string>();
         public static bool quitRequested;
@@ -81,12 +73,8 @@ namespace UnityEngine
     {
         /// <summary>Desktop; only a test's own call may change it.</summary>
         public static DeviceType deviceType = DeviceType.Desktop;
-        public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }
 
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
 
     [Serializable]
     public struct Resolution
@@ -98,15 +86,11 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width = 1920, height = 1080;
-        public static float dpi = 96f;
         public static bool fullScreen = true;
-        public static FullScreenMode fullScreenMode = FullScreenMode.FullScreenWindow;
-        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
         static Rect? safe;
         /// <summary>The display's modes, smallest first; the host may set them.</summary>
         public static Resolution[] resolutions = DefaultResolutions();
         public static Rect safeArea { get { return safe ?? new Rect(0f, 0f, width, height); } set { safe = value; } }
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
         static Resolution[] DefaultResolutions()
         {
             int[,] sizes = { { 1024, 768 }, { 1280, 720 }, { 1280, 800 }, { 1366, 768 }, { 1600, 900 }, { 1680, 1050 }, { 1920, 1080 }, { 1920, 1200 } };
@@ -116,11 +100,9 @@ namespace UnityEngine
         }
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
         public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
-        public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; fullScreen = mode != FullScreenMode.Windowed; }
         internal static void Reset()
         {
             width = 1920; height = 1080; fullScreen = true; safe = null; resolutions = DefaultResolutions();
-            fullScreenMode = FullScreenMode.FullScreenWindow;
         }
     }
 
@@ -136,11 +118,9 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public static class Input
@@ -150,8 +130,6 @@ namespace UnityEngine
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static List<Touch> touchList = new List<Touch>();
         public static Vector3 mousePosition;
-        public static bool multiTouchEnabled = true;
-        public static bool touchSupported { get { return touchList.Count > 0; } }
 
         internal static void SetKey(KeyCode key, bool down) { if (down) keys.Add(key); else keys.Remove(key); }
         internal static void SetButton(int button, bool down) { buttons[button] = down; }
@@ -170,18 +148,14 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !previousKeys.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && previousKeys.Contains(key); }
         public static bool GetKey(string name) { return GetKey(Parse(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
         static KeyCode Parse(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name, true); }
         public static bool anyKey { get { return keys.Count > 0 || buttons.Any(b => b); } }
-        public static bool anyKeyDown { get { return keys.Except(previousKeys).Any() || Enumerable.Range(0, 3).Any(GetMouseButtonDown); } }
         public static bool GetMouseButton(int button) { return buttons[button]; }
         public static bool GetMouseButtonDown(int button) { return buttons[button] && !previousButtons[button]; }
         public static bool GetMouseButtonUp(int button) { return !buttons[button] && previousButtons[button]; }
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static Vector2 mouseScrollDelta { get { return new Vector2(0f, GetAxis("Mouse ScrollWheel")); } }
         public static int touchCount { get { return touchList.Count; } }
         public static Touch GetTouch(int index) { return touchList[index]; }
         public static Touch[] touches { get { return touchList.ToArray(); } }
@@ -248,7 +222,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation = true;
         public event Action<AsyncOperation> completed;
         internal void Complete() { isDone = true; completed?.Invoke(this); }
     }
@@ -262,15 +235,5 @@ namespace UnityEngine
             so.name = "";
             return so;
         }
-    }
-
-    [Serializable]
-    public struct LayerMask
-    {
-        public int value;
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-        public static int NameToLayer(string layerName) { return 0; }
-        public static int GetMask(params string[] names) { return -1; }
     }
 }

@@ -61,7 +61,6 @@ namespace UnityEngine.EventSystems
     {
         public readonly EventSystem eventSystem;
         public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-        public GameObject selectedObject { get { return eventSystem != null ? eventSystem.currentSelectedGameObject : null; } }
         public bool used { get; private set; }
         public void Use() { used = true; }
     }
@@ -76,14 +75,12 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition;
         public GameObject pointerPress;
         public GameObject pointerDrag;
-        public GameObject pointerEnter;
         public RaycastResult pointerCurrentRaycast;
         public RaycastResult pointerPressRaycast;
         public InputButton button;
         public bool dragging;
         public int clickCount;
         public Camera pressEventCamera { get { return pointerPressRaycast.module != null ? pointerPressRaycast.module.eventCamera : null; } }
-        public Camera enterEventCamera { get { return pointerCurrentRaycast.module != null ? pointerCurrentRaycast.module.eventCamera : null; } }
     }
 
     public struct RaycastResult
@@ -94,7 +91,6 @@ namespace UnityEngine.EventSystems
         public int sortingOrder;
         public Vector3 worldPosition;
         public Vector2 screenPosition;
-        public bool isValid { get { return gameObject != null; } }
     }
 
     public abstract class BaseRaycaster : MonoBehaviour
@@ -161,7 +157,6 @@ namespace UnityEngine.EventSystems
         static readonly List<EventSystem> systems = new List<EventSystem>();
         public static EventSystem current { get { return systems.FirstOrDefault(s => s != null); } set { systems.Remove(value); systems.Insert(0, value); } }
         public GameObject currentSelectedGameObject { get; private set; }
-        public GameObject firstSelectedGameObject;
         public int pixelDragThreshold = 10;
         PointerEventData pointer;
         bool wasDown;
@@ -175,12 +170,6 @@ namespace UnityEngine.EventSystems
             if (selected != null) ExecuteEvents.ExecuteHierarchy<ISelectHandler>(selected, new BaseEventData(this), (h, d) => h.OnSelect(d));
         }
 
-        public bool IsPointerOverGameObject()
-        {
-            var results = new List<RaycastResult>();
-            RaycastAll(new PointerEventData(this) { position = Input.mousePosition }, results);
-            return results.Any(r => r.module is GraphicRaycaster);
-        }
 
         /// <summary>Every hit of every active raycaster: each canvas's graphics, then each Physics2DRaycaster's colliders.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
@@ -313,38 +302,28 @@ namespace UnityEngine.UI
         public Material material;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
-        public void SetAllDirty() { }
     }
 
-    public class MaskableGraphic : Graphic { public bool maskable = true; }
+    public class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite;
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
         public Type type;
-        public FillMethod fillMethod;
         public float fillAmount = 1f;
-        public bool preserveAspect;
-        public void SetNativeSize() { if (sprite != null && rectTransform != null) rectTransform.sizeDelta = sprite.rect.size; }
     }
 
     public class RawImage : MaskableGraphic
     {
         public Texture texture;
-        public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public class Text : MaskableGraphic
     {
         public string text = "";
         public int fontSize = 14;
-        public TextAnchor alignment;
     }
 
     public class Selectable : UIBehaviour
@@ -364,15 +343,6 @@ namespace UnityEngine.UI
         public void OnPointerClick(PointerEventData eventData) { if (IsInteractable()) onClick.Invoke(); }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        bool on;
-        public bool isOn { get { return on; } set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
-        public void SetIsOnWithoutNotify(bool value) { on = value; }
-        public void OnPointerClick(PointerEventData eventData) { if (IsInteractable()) isOn = !isOn; }
-    }
 
     /// <summary>Fires onValueChanged when its value changes, clamped to its range.</summary>
     public class Slider : Selectable, IPointerDownHandler, IDragHandler
@@ -434,26 +404,10 @@ namespace UnityEngine.UI
         public RectTransform content;
         public RectTransform viewport;
         public bool horizontal = true, vertical = true;
-        public Vector2 normalizedPosition;
-        public float horizontalNormalizedPosition, verticalNormalizedPosition;
     }
 
-    public class CanvasScaler : UIBehaviour
-    {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public ScaleMode uiScaleMode;
-        public Vector2 referenceResolution = new Vector2(800f, 600f);
-        public float matchWidthOrHeight;
-        public float scaleFactor = 1f;
-    }
 
-    public class LayoutElement : UIBehaviour { public float preferredWidth = -1f, preferredHeight = -1f; }
-    public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
-    public class HorizontalLayoutGroup : UIBehaviour { public float spacing; }
-    public class VerticalLayoutGroup : UIBehaviour { public float spacing; }
     public class GridLayoutGroup : UIBehaviour { public Vector2 cellSize; public Vector2 spacing; }
-    public class ContentSizeFitter : UIBehaviour { }
-    public static class LayoutRebuilder { public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { } }
 }
 
 namespace UnityEngine
@@ -472,11 +426,6 @@ namespace UnityEngine
             ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out Vector3 world);
             localPoint = rect.InverseTransformPoint(world);
             return true;
-        }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null)
-        {
-            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out Vector2 local);
-            return rect.rect.Contains(local);
         }
     }
 }
