@@ -55,8 +55,7 @@ namespace DG.Tweening
         internal int completedLoops;
         internal Sequence owner;
         public object target;
-        public object id;
-        public TweenCallback onComplete, onUpdate, onStepComplete, onStart, onKill;
+        public TweenCallback onComplete, onUpdate, onStepComplete;
 
         protected Tween() { DOTween.Add(this); }
 
@@ -119,7 +118,6 @@ namespace DG.Tweening
             if (!active) return;
             if (completeFirst) Complete();
             active = false;
-            onKill?.Invoke();
             DOTween.Remove(this);
         }
 
@@ -145,7 +143,7 @@ namespace DG.Tweening
                 if (delayLeft > 0f) return;
                 dt = -delayLeft; delayLeft = 0f;
             }
-            if (!started) { started = true; Startup(); onStart?.Invoke(); }
+            if (!started) { started = true; Startup(); }
             if (TargetGone()) { Kill(false); return; }
             position += dt;
             while (position >= duration)
@@ -343,12 +341,6 @@ namespace DG.Tweening
             foreach (Tween t in all) t.Kill(complete);
             return all.Length;
         }
-        public static int Kill(object targetOrId, bool complete = false)
-        {
-            Tween[] found = tweens.Where(t => Equals(t.target, targetOrId) || Equals(t.id, targetOrId)).ToArray();
-            foreach (Tween t in found) t.Kill(complete);
-            return found.Length;
-        }
 
         internal static Tweener Make<T>(Func<T> getter, Action<T> setter, T end, float duration, Func<T, T, float, T> lerp)
         {
@@ -401,13 +393,9 @@ namespace DG.Tweening
             return t;
         }
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
         public static T SetAs<T>(this T t, TweenParams p) where T : Tween
         {
             if (p.ease.HasValue) { t.ease = p.ease.Value; t.customEase = null; }

@@ -92,7 +92,6 @@ namespace UnityEngine
         public Camera worldCamera;
         public int sortingOrder;
         public string sortingLayerName = "Default";
-        public float scaleFactor = 1f;
     }
 
     public class CanvasGroup : Behaviour

@@ -58,10 +58,8 @@ namespace UnityEngine
         public void Clear(bool withChildren) { particleCount = 0; }
         public void Pause() { playing = false; }
         public ColorOverLifetimeModule colorOverLifetime { get { return new ColorOverLifetimeModule(this); } }
-        public MainModule main { get { return new MainModule(this); } }
         internal MinMaxGradient lifetimeColor;
         internal bool lifetimeColorEnabled;
-        internal MinMaxGradient startColorValue;
 
         public struct ColorOverLifetimeModule
         {
@@ -69,12 +67,6 @@ namespace UnityEngine
             internal ColorOverLifetimeModule(ParticleSystem system) { this.system = system; }
             public bool enabled { get { return system.lifetimeColorEnabled; } set { system.lifetimeColorEnabled = value; } }
             public MinMaxGradient color { get { return system.lifetimeColor; } set { system.lifetimeColor = value; } }
-        }
-        public struct MainModule
-        {
-            readonly ParticleSystem system;
-            internal MainModule(ParticleSystem system) { this.system = system; }
-            public MinMaxGradient startColor { get { return system.startColorValue; } set { system.startColorValue = value; } }
         }
         public struct MinMaxGradient
         {

@@ -59,12 +59,6 @@ namespace UnityEngine
             if (child == null || parts.Length == 1) return child;
             return child.Find(parts[1]);
         }
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
-        }
 
         public Vector3 TransformPoint(Vector3 p)
         {

@@ -251,7 +251,6 @@ namespace UnityEngine.EventSystems
 
     public static class ExecuteEvents
     {
-        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
         public static bool Execute<T>(GameObject target, BaseEventData data, Action<T, PointerEventData> f) where T : IEventSystemHandler
         {
             bool any = false;
@@ -407,7 +406,6 @@ namespace UnityEngine.UI
     }
 
 
-    public class GridLayoutGroup : UIBehaviour { public Vector2 cellSize; public Vector2 spacing; }
 }
 
 namespace UnityEngine
@@ -419,12 +417,6 @@ namespace UnityEngine
         {
             worldPoint = cam == null ? new Vector3(screenPoint.x, screenPoint.y, rect.position.z) : cam.ScreenToWorldPoint(screenPoint);
             worldPoint.z = rect.position.z;
-            return true;
-        }
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out Vector3 world);
-            localPoint = rect.InverseTransformPoint(world);
             return true;
         }
     }

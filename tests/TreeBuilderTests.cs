@@ -82,7 +82,7 @@ public class TreeScene
                 t.transform.position = new Vector3(150f, 500f, 0f);
                 Child(t, "CloseButton", typeof(RectTransform), typeof(Button));
                 Set(ui, n, t);
-                return Child(t, "Content", typeof(RectTransform), typeof(GridLayoutGroup));
+                return Child(t, "Content", typeof(RectTransform));
             };
             ui.PlaceableMenuContent1 = tray("PlaceableMenu1"); ui.PlaceableMenuContent2 = tray("PlaceableMenu2"); ui.PlaceableMenuContent3 = tray("PlaceableMenu3");
             ui.GarlandToggleMenuContent = tray("GarlandToggleMenu"); ui.LightsToggleMenuContent = tray("LightsToggleMenu");
