@@ -140,4 +140,30 @@ public class AmbientTests : SceneryTest
         Near(new Vector3(25.65f, -8.1f, -10f), camera.transform.position);
         Assert.Equal(-8.1f * 0.24f, layers.level2.transform.position.y, 3);
     }
+
+    [Fact]
+    public void TwinklesAndLoopsStartEachAtTheirOwnPointInTheClipOrSpeedInTheRange()
+    {
+        Random.InitState(7);
+        var copies = new List<Animator>();
+        EngineHost.Build(() =>
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                Animator twinkle = New<Animator>("Twinkle");
+                twinkle.gameObject.AddComponent<TwinkleLightEffect>().animator = twinkle;
+                var skater = New<playAtRandomSpeed>("Skater", typeof(Animator));
+                skater.minimumSpeed = 0.5f; skater.maximumSpeed = 0.8f;
+                copies.AddRange(new[] { twinkle, New<Animator>("Flag", typeof(startAtRandomFrame)), skater.GetComponent<Animator>() });
+            }
+        });
+        EngineHost.Frame();
+        float[] start = copies.Select((a, i) => i % 3 == 2 ? a.speed : a.GetCurrentAnimatorStateInfo(0).normalizedTime - Time.deltaTime * a.speed).ToArray();
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.InRange(start[i], i == 2 ? 0.5f : 0f, i == 2 ? 0.8f : 1f);
+            Assert.InRange(start[i + 3], i == 2 ? 0.5f : 0f, i == 2 ? 0.8f : 1f);
+            Assert.True(System.Math.Abs(start[i] - start[i + 3]) > 0.01f, string.Join(" ", start));
+        }
+    }
 }

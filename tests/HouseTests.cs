@@ -108,4 +108,55 @@ public class HouseTests : SceneryTest
         Assert.Equal("Homebase", PlayerPrefs.GetString("LAST_SCENE_VISIT"));
         Assert.True(Loaded("Day4"));
     }
+
+    [Fact]
+    public void ClickToPlayTapsRingTheShownPetsStuffTheStockingInTurnAndPlayTheClipNotRestartingThem()
+    {
+        hb_PetRandomizer perch = null;
+        SpriteRenderer stocking = null;
+        SwfClipController tv = null;
+        EngineHost.Scenes["Homebase"] = () =>
+        {
+            House();
+            perch = Tappable<hb_PetRandomizer>("Perch", "HomebaseEEClickToPlay", 5, 6f);
+            perch.klokkestreng = Obj("Bell", 0f, typeof(AudioSource));
+            perch.petGroup = new[] { Obj("Cats"), Obj("Dogs"), Obj("Owls") };
+            foreach (GameObject g in perch.petGroup)
+                for (int i = 0; i < 2; i++) New<SwfClipController>("Pet", typeof(AudioSource)).transform.SetParent(g.transform);
+            stocking = Tappable<SpriteRenderer>("Stocking", "HomebaseEEClickToPlay", 5, 0f, typeof(AudioSource));
+            stocking.gameObject.AddComponent<hb_StockingStuffer>().stufferTexture = new[] { Look("s0"), Look("s1") };
+            tv = Tappable<SwfClipController>("TV", "HomebaseEEClickToPlay", 5, -8f, typeof(hb_EasterEggPlaySWF), typeof(AudioSource));
+        };
+        Load("Homebase");
+        string Pets(System.Func<SwfClipController, bool> f) { return string.Concat(perch.petGroup.Select(g => g.GetComponentsInChildren<SwfClipController>(true).Count(f))); }
+        bool Sounds(Component c) { return c.GetComponent<AudioSource>().isPlaying; }
+        var sprites = new List<string>();
+        void TapAll()
+        {
+            Tap(6f);
+            Tap(-8f);
+            Vector3 s = Camera.main.WorldToScreenPoint(stocking.transform.position);
+            EngineHost.Click(s.x, s.y);
+            sprites.Add(stocking.sprite.name);
+        }
+        Assert.Equal("111", Pets(c => c.gameObject.activeSelf));
+
+        TapAll();
+        Assert.Equal("111", Pets(c => c.isPlaying && c.gameObject.activeSelf && Sounds(c)));
+        Assert.True(Sounds(perch.klokkestreng.transform) && tv.isPlaying && Sounds(tv) && Sounds(stocking));
+        EngineHost.RunFor(0.3f);
+        Assert.True(stocking.transform.position.y > -4.5f);
+        TapAll();
+        EngineHost.RunFor(0.65f);
+        Assert.Equal("000", Pets(c => c.isPlaying));
+        Assert.False(tv.isPlaying);
+        Assert.Equal(0.5f, perch.klokkestreng.transform.position.y, 3);
+        EngineHost.RunFor(1.2f);
+        Assert.Equal(new Vector3(8.19f, -4.66f, 0f), stocking.transform.position);
+        TapAll();
+        Assert.Equal("111", Pets(c => c.isPlaying));
+        EngineHost.RunFor(2.2f);
+        TapAll();
+        Assert.Equal(new[] { "s0", "s0", "s1", "s0" }, sprites);
+    }
 }

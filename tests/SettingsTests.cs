@@ -131,4 +131,26 @@ public class SettingsTests : CalendarUiTest
         Assert.Equal((true, "Windowed", 3), (Screen.fullScreen, res.fullscreenButtonText.text, res.dropdown.value));
         Assert.Equal(("16:10", "16:9"), (res.GetAspectRatio(800, 500), res.GetAspectRatio(1920, 1080)));
     }
+
+    [Fact]
+    public void ExpandButtonShowsItsElementsAsSetForStartAndTogglesThem()
+    {
+        ExpandUI expand = null;
+        Button button = null;
+        EngineHost.Build(() =>
+        {
+            UiRoot();
+            expand = Add<ExpandUI>(ui);
+            expand.isOpenOnStart = true;
+            expand.elements = new[] { Child(ui, false), Child(ui) };
+            button = Btn(100, 100, expand.onClick);
+        });
+        EngineHost.Frame();
+        string Shown() { return string.Concat(expand.elements.Select(e => e.activeSelf ? 1 : 0)); }
+        Assert.Equal("11", Shown());
+        Tap(button);
+        Assert.Equal("00", Shown());
+        Tap(button);
+        Assert.Equal("11", Shown());
+    }
 }

@@ -314,6 +314,30 @@ public class TreeBuilderTests : EngineTest
         Assert.Equal("Shown", built(null, true));
         Assert.Equal("Forced", built("Forced", true));
     }
+
+    [Fact]
+    public void ScrollMenuArrowsSetTheScrollVelocityAndCloseHidesTheMenu()
+    {
+        ItemScrollMenu menu = null;
+        EngineHost.Build(() =>
+        {
+            new GameObject("EventSystem", typeof(EventSystem));
+            menu = new GameObject("Menu", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(ScrollRect), typeof(ItemScrollMenu)).GetComponent<ItemScrollMenu>();
+            TreeScene.Set(menu, "ScrollingContent", menu.GetComponent<ScrollRect>());
+            UnityEngine.Events.UnityAction[] actions = { menu.ArrowUp, menu.ArrowDown, menu.OnCloseButton };
+            for (int i = 0; i < 3; i++)
+            {
+                var b = new GameObject("Button", typeof(RectTransform), typeof(Image), typeof(Button));
+                b.transform.SetParent(menu.transform, false);
+                b.transform.position = new Vector3(200f * i + 100f, 100f, 0f);
+                b.GetComponent<Button>().onClick.AddListener(actions[i]);
+            }
+        });
+        Func<int, float> tap = i => { EngineHost.Click(200f * i + 100f, 100f); return menu.GetComponent<ScrollRect>().velocity.y; };
+        Assert.Equal(new[] { -1000f, 1000f }, new[] { tap(0), tap(1) });
+        tap(2);
+        Assert.False(menu.gameObject.activeSelf);
+    }
 }
 
 public class GalleryTests : EngineTest
