@@ -1,6 +1,6 @@
 // The host API of the Unity engine stand-in: what Unity and the scene files would do. The example start
 // and the tests use it to build scenes, run the frame loop, set input, screen and clipboard, give scene
-// contents and resources by name, and reset the world between tests. Not part of Unity's API.
+// contents by name, and reset the world between tests. Not part of Unity's API.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,8 +21,6 @@ namespace UnityEngine
 
         /// <summary>What each scene holds, by scene name: called when the scene loads, as the scene file would.</summary>
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
-        /// <summary>Objects that Resources.Load gives by path before the Resources folder is read (prefabs a scene gives).</summary>
-        public static readonly Dictionary<string, Object> Prefabs = new Dictionary<string, Object>();
         /// <summary>Exceptions that scripts threw in a message or coroutine; Unity logs them and goes on.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
         /// <summary>Work of other stand-ins that runs each frame (tweens, audio and video time).</summary>
@@ -30,7 +28,7 @@ namespace UnityEngine
         internal static string pendingScene;
         internal static readonly List<Action> resetTasks = new List<Action>();
 
-        internal class InvokeEntry { public MonoBehaviour owner; public string method; public float time; public float repeat; }
+        internal class InvokeEntry { public MonoBehaviour owner; public string method; public float time; }
 
         /// <summary>Creates objects as a scene file does: every Awake and OnEnable runs once all of them exist.</summary>
         public static void Build(Action create)
@@ -153,8 +151,8 @@ namespace UnityEngine
             foreach (var s in scheduled.Where(s => s.Key <= Time.time + 1e-5f).ToArray()) { scheduled.Remove(s); s.Value(); }
             foreach (InvokeEntry i in invokes.Where(i => i.time <= Time.time + 1e-5f).ToArray())
             {
-                if (i.repeat >= 0f) i.time += Math.Max(i.repeat, Time.deltaTime); else invokes.Remove(i);
-                if (i.owner && i.owner.isActiveAndEnabled) Call(i.owner, i.method); else if (!i.owner) invokes.Remove(i);
+                invokes.Remove(i);
+                if (i.owner && i.owner.isActiveAndEnabled) Call(i.owner, i.method);
             }
             RunCoroutines(false);
             foreach (Action task in frameTasks.ToArray()) task();
@@ -180,9 +178,9 @@ namespace UnityEngine
         }
 
         internal static void Schedule(float time, Action action) { scheduled.Add(new KeyValuePair<float, Action>(time, action)); }
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + delay });
         }
 
         static void FlushDestroys()
@@ -230,7 +228,7 @@ namespace UnityEngine
                 foreach (GameObject go in gameObjects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             gameObjects.Clear();
             destroyQueue.Clear(); scheduled.Clear(); invokes.Clear(); pendingAwake.Clear();
-            Scenes.Clear(); Prefabs.Clear(); Errors.Clear();
+            Scenes.Clear(); Errors.Clear();
             pendingScene = null;
             buildDepth = 0;
             foreach (Action task in resetTasks) task();

@@ -103,7 +103,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Resources: the host's prefabs first, then the files of the Resources folder beside the build.</summary>
+    /// <summary>Resources: the files of the Resources folder beside the build.</summary>
     public static partial class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
@@ -117,21 +117,20 @@ namespace UnityEngine
             }
         }
 
-        static readonly Dictionary<Type, string[]> extensions = new Dictionary<Type, string[]>
+        /// <summary>The files each asset type is read from; a video clip from a placeholder stating its length.</summary>
+        static readonly Dictionary<Type, string> extensions = new Dictionary<Type, string>
         {
-            { typeof(TextAsset), new[] { ".txt", ".json", ".bytes", ".srt", ".csv", ".xml" } },
-            { typeof(Sprite), new[] { ".png", ".jpg" } },
-            { typeof(Texture2D), new[] { ".png", ".jpg" } },
-            { typeof(AudioClip), new[] { ".clip" } },
+            { typeof(TextAsset), ".txt .srt" },
+            { typeof(Sprite), ".png" },
+            { typeof(Texture2D), ".png" },
+            { typeof(Video.VideoClip), ".video" },
         };
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
             if (string.IsNullOrEmpty(path)) return null;
-            if (EngineHost.Prefabs.TryGetValue(path, out Object prefab) && type.IsInstanceOfType(prefab)) return prefab;
             string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
             if (!Directory.Exists(dir)) return null;
             string file = Directory.GetFiles(dir, Path.GetFileName(path) + ".*")
@@ -143,17 +142,7 @@ namespace UnityEngine
 
         static bool Accepts(Type type, string ext)
         {
-            foreach (var pair in extensions)
-                if (type.IsAssignableFrom(pair.Key) && pair.Value.Contains(ext)) return true;
-            return LoaderFor(type, ext) != null;
-        }
-
-        /// <summary>Loaders for other asset types, added by the stand-ins that own them (a video clip, say).</summary>
-        internal static readonly List<Func<Type, string, Func<string, Object>>> loaders = new List<Func<Type, string, Func<string, Object>>>();
-        static Func<string, Object> LoaderFor(Type type, string ext)
-        {
-            foreach (var l in loaders) { var f = l(type, ext); if (f != null) return f; }
-            return null;
+            return extensions.Any(pair => type.IsAssignableFrom(pair.Key) && pair.Value.Split(' ').Contains(ext));
         }
 
         static Object LoadFile(string file, Type type)
@@ -163,13 +152,10 @@ namespace UnityEngine
             string ext = Path.GetExtension(file).ToLowerInvariant();
             string name = Path.GetFileNameWithoutExtension(file);
             Object result;
-            if (type.IsAssignableFrom(typeof(TextAsset)) && extensions[typeof(TextAsset)].Contains(ext)) result = new TextAsset(File.ReadAllText(file));
-            else if (type.IsAssignableFrom(typeof(Sprite)) && extensions[typeof(Sprite)].Contains(ext)) result = LoadSprite(file);
-            else if (type.IsAssignableFrom(typeof(Texture2D)) && extensions[typeof(Texture2D)].Contains(ext)) result = LoadSprite(file).texture;
-            else if (type.IsAssignableFrom(typeof(AudioClip)) && ext == ".clip")
-                result = new AudioClip { length = float.Parse(File.ReadAllText(file).Trim(), System.Globalization.CultureInfo.InvariantCulture) };
-            else result = LoaderFor(type, ext)?.Invoke(file);
-            if (result == null) return null;
+            if (ext == ".video") result = Video.VideoClip.Read(file);
+            else if (ext != ".png") result = new TextAsset(File.ReadAllText(file));
+            else if (type.IsAssignableFrom(typeof(Sprite))) result = LoadSprite(file);
+            else result = LoadSprite(file).texture;
             result.name = name;
             cache[key] = result;
             return result;

@@ -140,11 +140,7 @@ namespace UnityEngine.Video
         public ulong frameCount;
         public double frameRate = 30.0;
         public double length { get { return frameCount / frameRate; } }
-        static VideoClip()
-        {
-            Resources.loaders.Add((type, ext) => ext == ".video" && type.IsAssignableFrom(typeof(VideoClip)) ? (Func<string, Object>)Read : null);
-        }
-        static Object Read(string file)
+        internal static VideoClip Read(string file)
         {
             string[] parts = File.ReadAllText(file).Split(new[] { ' ', '\n', '\r', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             return new VideoClip { frameCount = ulong.Parse(parts[0]), frameRate = double.Parse(parts[1], CultureInfo.InvariantCulture) };

@@ -33,23 +33,15 @@ namespace UnityEngine
     }
 
     /// <summary>Reads a URL in the background: file:// from disk, http(s) through .NET; done over frames.</summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         readonly Task<byte[]> task;
-        public readonly string url;
-        public WWW(string url)
-        {
-            this.url = url;
-            task = Networking.UnityWebRequest.Fetch(url);
-        }
-        public bool isDone { get { return task.IsCompleted; } }
+        public WWW(string url) { task = Networking.UnityWebRequest.Fetch(url); }
         public override bool keepWaiting { get { return !task.IsCompleted; } }
-        public string error { get { return task.IsFaulted ? task.Exception.GetBaseException().Message : null; } }
         public byte[] bytes { get { return task.IsCompleted && !task.IsFaulted ? task.Result : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         /// <summary>The bytes read as a PNG image.</summary>
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-        public void Dispose() { }
     }
 }
 
@@ -58,16 +50,11 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         internal byte[] body = new byte[0];
-        public byte[] data { get { return body; } }
         public string text { get { return Encoding.UTF8.GetString(body); } }
-        public bool isDone { get; internal set; }
     }
 
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public class UnityWebRequest : IDisposable
     {
@@ -76,12 +63,9 @@ namespace UnityEngine.Networking
         public string method;
         public DownloadHandler downloadHandler = new DownloadHandler();
         internal WWWForm form;
-        readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         public long responseCode { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return responseCode >= 400; } }
-        public bool isDone { get; private set; }
-        public string error { get; private set; }
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET"); }
@@ -120,13 +104,12 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             Task<HttpResponseMessage> task;
             try
             {
                 var request = new HttpRequestMessage(new HttpMethod(method), Local(url));
                 if (form != null) request.Content = form.ToContent();
-                foreach (var h in headers) request.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 task = client.SendAsync(request);
             }
             catch (HttpRequestException e) { task = Task.FromException<HttpResponseMessage>(e); }
@@ -139,17 +122,13 @@ namespace UnityEngine.Networking
                 if (task.IsFaulted || task.IsCanceled)
                 {
                     isNetworkError = true;
-                    error = task.IsFaulted ? task.Exception.GetBaseException().Message : "Request timeout";
                 }
                 else
                 {
                     HttpResponseMessage response = task.Result;
                     responseCode = (long)response.StatusCode;
                     downloadHandler.body = response.Content.ReadAsByteArrayAsync().Result;
-                    if (isHttpError) error = "HTTP/1.1 " + responseCode;
                 }
-                downloadHandler.isDone = true;
-                isDone = true;
                 op.Complete();
             };
             EngineHost.Schedule(Time.time, poll);

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UI (UnityEngine.Events, UnityEngine.UI, UnityEngine.EventSystems): events, graphics,
 // buttons, sliders, dropdowns, input fields and scroll views that keep their values and fire their events,
-// and an event system that turns the pointer into press, drag, release and click on UI graphics and, through
+// and an event system that turns the pointer into press, drag and click on UI graphics and, through
 // a Physics2DRaycaster on a camera, on 2D colliders. Not Unity: a plain stand-in.
 using System;
 using System.Collections.Generic;
@@ -49,12 +49,8 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 
     public class BaseEventData
@@ -222,11 +218,7 @@ namespace UnityEngine.EventSystems
             pointer.position = position;
             pointer.pointerCurrentRaycast = Hit(pointer);
             if (pointer.pointerDrag == null) return;
-            if (!pointer.dragging && (position - pointer.pressPosition).magnitude >= pixelDragThreshold)
-            {
-                pointer.dragging = true;
-                ExecuteEvents.Execute<IBeginDragHandler>(pointer.pointerDrag, pointer, (h, d) => h.OnBeginDrag(d));
-            }
+            if ((position - pointer.pressPosition).magnitude >= pixelDragThreshold) pointer.dragging = true;
             if (pointer.dragging && pointer.delta != Vector2.zero)
                 ExecuteEvents.Execute<IDragHandler>(pointer.pointerDrag, pointer, (h, d) => h.OnDrag(d));
         }
@@ -236,15 +228,9 @@ namespace UnityEngine.EventSystems
             pointer.position = position;
             RaycastResult hit = Hit(pointer);
             pointer.pointerCurrentRaycast = hit;
-            if (pointer.pointerPress != null)
-                ExecuteEvents.Execute<IPointerUpHandler>(pointer.pointerPress, pointer, (h, d) => h.OnPointerUp(d));
             GameObject clickTarget = hit.gameObject != null ? ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit.gameObject) : null;
             if (clickTarget != null && clickTarget == pointer.pointerPress && !pointer.dragging)
                 ExecuteEvents.Execute<IPointerClickHandler>(clickTarget, pointer, (h, d) => h.OnPointerClick(d));
-            if (pointer.dragging && hit.gameObject != null)
-                ExecuteEvents.ExecuteHierarchy<IDropHandler>(hit.gameObject, pointer, (h, d) => h.OnDrop(d));
-            if (pointer.dragging && pointer.pointerDrag != null)
-                ExecuteEvents.Execute<IEndDragHandler>(pointer.pointerDrag, pointer, (h, d) => h.OnEndDrag(d));
             pointer = null;
         }
     }
