@@ -199,6 +199,8 @@ public class DebugResolutionSettings : MonoBehaviour{
         updateDropdownList(supportedResolutions);
     }
     private void OnEnable(){
+        // OnEnable runs before Start, so the screen's mode is read here too.
+        isFullScreen = Screen.fullScreen;
         Refresh();
     }
 

@@ -115,7 +115,8 @@ public class DragDropCardsComponent : MonoBehaviour {
             SoundEffectsComponent.PlayEffect(SoundEffect.MoveCard);
             solitaire.UpdateSprites();
             solitaire.TriggerAutoPlay();
-        } else if (solitaire.game.enablePointerUpCardSelection && selected != pressed && CanDrag(pressed)) {
+        } else if (solitaire.game.enablePointerUpCardSelection && SolitaireComponent.solitaireName != SolitaireGame.TRIPEAKS && selected != pressed && CanDrag(pressed)) {
+            // TriPeaks has no move from a picked card, so a card the pile refuses is not picked.
             CardComponent.SelectedInstance = pressed;
         }
     }

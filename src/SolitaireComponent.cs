@@ -275,6 +275,13 @@ public class SolitaireComponent : MonoBehaviour {
         float ratio2 = verticalSize / (game.height + 0.25f) / sprites[0].bounds.size.y;
         cardScale = (ratio < ratio2) ? ratio : ratio2;
 
+        // The hint marker may sit on a card, so it is taken off and hidden rather than destroyed
+        // with it.
+        if (hintInstantiate != null) {
+            hintInstantiate.transform.SetParent(null);
+            hintInstantiate.SetActive(false);
+        }
+
         // Destroy only takes effect at the end of the frame, so childCount below still counts the
         // old objects as well as the new ones. The cardSeeds array is therefore sized generously
         // rather than exactly.

@@ -45,6 +45,8 @@ public class UI_Reveal : MonoBehaviour
 
         if (fade)
         {
+            // RevealOut leaves the group at alpha 0, so it is set back to full first.
+            m_CanvasGroup.alpha = 1;
             // From() makes the group start fully transparent and fade up to its current alpha.
             m_CanvasGroup.DOFade(0, Duration).From();
         }

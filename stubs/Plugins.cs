@@ -25,10 +25,11 @@ namespace SFB
             return ext == "" ? "All files (*.*)|*.*" : ext.ToUpperInvariant() + " files (*." + ext + ")|*." + ext;
         }
 
+        /// <summary>Shows a dialog on its own thread, which handles the closed window's messages before it ends.</summary>
         static T OnDialogThread<T>(Func<T> show)
         {
             T result = default(T);
-            var thread = new System.Threading.Thread(() => result = show());
+            var thread = new System.Threading.Thread(() => { result = show(); System.Windows.Forms.Application.DoEvents(); });
             thread.SetApartmentState(System.Threading.ApartmentState.STA);
             thread.Start();
             thread.Join();

@@ -99,6 +99,7 @@ namespace UnityEngine
         public float alpha = 1f;
         public bool interactable = true;
         public bool blocksRaycasts = true;
+        public bool ignoreParentGroups;
     }
 
     /// <summary>A colour gradient; the scene gives its colours, which nothing here reads.</summary>

@@ -11,7 +11,9 @@ namespace UnityEngine
     /// <summary>Plays its clip for the clip's length: isPlaying, time, Play, Pause, PlayOneShot, PlayDelayed.</summary>
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
+        AudioClip audioClip;
+        /// <summary>Giving the source another clip stops it.</summary>
+        public AudioClip clip { get { return audioClip; } set { if (value != audioClip) Stop(); audioClip = value; } }
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;

@@ -316,7 +316,20 @@ namespace UnityEngine.UI
         public bool interactable = true;
         public Graphic targetGraphic;
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
-        public bool IsInteractable() { return interactable && isActiveAndEnabled; }
+        /// <summary>Interactable, active, and no enabled CanvasGroup on it or above it (up to one that ignores
+        /// parent groups) has interactable off.</summary>
+        public bool IsInteractable()
+        {
+            bool ignoreParents = false;
+            for (Transform t = transform; t != null && !ignoreParents; t = t.parent)
+                foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
+                {
+                    if (!g.enabled) continue;
+                    if (!g.interactable) return false;
+                    ignoreParents |= g.ignoreParentGroups;
+                }
+            return interactable && isActiveAndEnabled;
+        }
         public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
     }
 

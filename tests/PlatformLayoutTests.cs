@@ -88,5 +88,11 @@ public class PlatformLayoutTests : EngineTest
         Assert.Equal(reveal.ReturnPos, rect.anchoredPosition3D);
         Assert.Equal(0f, group.alpha);
         Assert.True(group.interactable);
+
+        // In again: it fades from 0 back up to full.
+        reveal.RevealIn();
+        Assert.Equal(0f, group.alpha);
+        EngineHost.RunFor(0.6f);
+        Assert.Equal(1f, group.alpha);
     }
 }

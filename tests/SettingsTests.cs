@@ -110,8 +110,6 @@ public class SettingsTests : CalendarUiTest
     {
         Screen.resolutions = new[] { (640, 480), (800, 600), (1024, 768), (1280, 720), (1280, 720), (1366, 768), (1920, 1080), (2560, 1080) }
             .Select((r, i) => new Resolution { width = r.Item1, height = r.Item2, refreshRate = 60 + i }).ToArray();
-        Screen.fullScreen = false;
-        EngineHost.ScreenSize(1900, 1000);
         DebugResolutionSettings res = null;
         Button full = null;
         EngineHost.Build(() =>
@@ -124,11 +122,16 @@ public class SettingsTests : CalendarUiTest
         });
         EngineHost.Frame();
         Assert.Equal(new[] { "2560x1080", "1920x1080", "1280x720", "1024x768", "800x600" }, res.dropdown.options.Select(o => o.text));
-        Assert.Equal((1, 1920, 1080, "Fullscreen"), (res.dropdown.value, Screen.width, Screen.height, res.fullscreenButtonText.text));
+        Assert.Equal((1, 1920, 1080, true, "Windowed"), (res.dropdown.value, Screen.width, Screen.height, Screen.fullScreen, res.fullscreenButtonText.text));
         res.dropdown.value = 3;
-        Assert.Equal((1024, 768), (Screen.width, Screen.height));
+        Assert.Equal((1024, 768, true), (Screen.width, Screen.height, Screen.fullScreen));
         Tap(full);
-        Assert.Equal((true, "Windowed", 3), (Screen.fullScreen, res.fullscreenButtonText.text, res.dropdown.value));
+        Assert.Equal((false, "Fullscreen", 3), (Screen.fullScreen, res.fullscreenButtonText.text, res.dropdown.value));
+        // Opened again after the window was resized: it stays windowed at the closest size.
+        res.gameObject.SetActive(false);
+        EngineHost.ScreenSize(1900, 1000);
+        res.gameObject.SetActive(true);
+        Assert.Equal((1, 1920, 1080, false), (res.dropdown.value, Screen.width, Screen.height, Screen.fullScreen));
         Assert.Equal(("16:10", "16:9"), (res.GetAspectRatio(800, 500), res.GetAspectRatio(1920, 1080)));
     }
 

@@ -139,6 +139,18 @@ public class SolitaireTests : EngineTest
         return string.Join(",", Enumerable.Range(from, to - from + 1).Select(r => "?A23456789TJQK"[r] + "" + suit));
     }
 
+    /// <summary>Hint, Undo and Hint again: the marker stands on a card of the rebuilt board.</summary>
+    void HintUndoHint()
+    {
+        sol.Hint();
+        sol.Undo();
+        Settle();
+        sol.Hint();
+        var marker = Object.FindObjectsOfType<SpriteRenderer>(true).Last(r => r.name.StartsWith("hintPulse")).gameObject;
+        Assert.True(marker.activeSelf);
+        Assert.NotNull(marker.transform.parent.GetComponent<CardComponent>());
+    }
+
     [Fact]
     public void TriPeaksIsPlayedByTapsToAWin()
     {
@@ -157,6 +169,11 @@ public class SolitaireTests : EngineTest
 
         Tap(28);
         Assert.Equal("3d", Top(29));
+        // The refused card is not picked, so one Undo acts.
+        sol.Undo();
+        Assert.Equal("2c", Top(29));
+        sol.Redo();
+        Settle();
         Tap(0);
         Assert.Equal("9h", Top(29));
         Assert.Equal(1, S(0).Count);
@@ -208,6 +225,9 @@ public class SolitaireTests : EngineTest
         Drag(6, 1, 7);
         Assert.Equal(new[] { "Kc", "Qh" }, S(7).cards.Select(c => c.GetNotation()));
         Assert.True(S(6).TopCard().open);
+        HintUndoHint();
+        Assert.Equal(3, S(6).Count);
+        Drag(6, 1, 7);
         Drag(6, 0, 5);
         Drag(7, 1, 5);
         Assert.Equal(12, S(5).Count);
@@ -265,6 +285,8 @@ public class SolitaireTests : EngineTest
         Assert.Equal(23, S(0).Count);
         sol.Redo();
         Assert.Equal(22, S(0).Count);
+        HintUndoHint();
+        Assert.Equal(23, S(0).Count);
         EngineHost.PressKey(KeyCode.A);
         Assert.Equal(deal, states.SaveBoardStateToText());
         EngineHost.PressKey(KeyCode.B);
