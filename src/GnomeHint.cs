@@ -29,11 +29,11 @@ public class GnomeHint : MonoBehaviour
 
             // check if a collider was clicked
             Vector2 mousePos2D = new Vector2(mousePos.x, mousePos.y);
-            // A zero-length ray only finds colliders overlapping the clicked point. Any 2D
-            // collider there opens the hint, not only this object's.
+            // A zero-length ray only finds colliders overlapping the clicked point. Only this
+            // object's collider opens the hint.
             RaycastHit2D hit = Physics2D.Raycast (mousePos2D, Vector2.zero);
 
-            if(hit.collider != null)
+            if(hit.collider != null && hit.collider.gameObject == gameObject)
             {
                 hintPrompt.SetActive(true);
             }

@@ -30,7 +30,7 @@ public class HomebaseDataManager : MonoBehaviour
             loadFailed = true;
         }else{
             contents = File.ReadAllText(Application.persistentDataPath+"/HomebaseData.json");
-            if(string.IsNullOrEmpty(contents))
+            if(string.IsNullOrWhiteSpace(contents))
                 loadFailed = true;
         }
         

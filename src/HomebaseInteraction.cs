@@ -33,22 +33,21 @@ public class HomebaseInteraction : MonoBehaviour
 
     void Update()
     {
-        // Presses and releases over UI are ignored entirely, so taps on buttons never reach world
-        // objects behind them.
+        if (Input.GetMouseButtonDown(0))
+        {
+            var pos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
+            MouseDownPos = new Vector2(pos.x, pos.y);
+        }
+
+        // Releases over UI are ignored, so taps on buttons never reach world objects behind them.
         if (IsPointerOverUIObject())
         {
             return;
         }
 
-        if (Input.GetMouseButtonDown(0))
-        {
-            var pos = Camera.main.WorldToViewportPoint(Input.mousePosition);
-            MouseDownPos = new Vector2(pos.x, pos.y);
-        }
-
         if (Input.GetMouseButtonUp(0))
         {
-            var pos = Camera.main.WorldToViewportPoint(Input.mousePosition);
+            var pos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
             var dist = Vector2.Distance(MouseDownPos, new Vector2(pos.x, pos.y));
             if (dist > clickThreshold)
             {

@@ -37,20 +37,19 @@ public class MainSceneInteraction : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Taps over UI are ignored for both press and release. A press that starts on UI leaves
-        // MouseDownPos from an earlier press.
-        if (IsPointerOverUIObject())
-            return;
-
         if (Input.GetMouseButtonDown(0))
         {
-            Vector3 pos = Camera.main.WorldToViewportPoint(Input.mousePosition);
+            Vector3 pos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
             MouseDownPos = new Vector2(pos.x, pos.y);
         }
 
+        // A release over UI is ignored. A press on UI still records MouseDownPos.
+        if (IsPointerOverUIObject())
+            return;
+
         if (Input.GetMouseButtonUp(0))
         {
-            Vector3 pos = Camera.main.WorldToViewportPoint(Input.mousePosition);
+            Vector3 pos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
             Vector2 mouseUpPos = new Vector2(pos.x, pos.y);
 
             // Moving more than clickThreshold between press and release counts as a drag, not a

@@ -53,7 +53,7 @@ public class MainsceneDataManager : MonoBehaviour
         else
         {
             MainSceneDataJson = File.ReadAllText(Application.persistentDataPath + "/MainsceneData.json");
-            if (string.IsNullOrEmpty(MainSceneDataJson))
+            if (string.IsNullOrWhiteSpace(MainSceneDataJson))
             {
                 noData = true;
             }

@@ -13,10 +13,9 @@ public class hb_PetRandomizer : MonoBehaviour, IHomebaseClickToPlay {
   public GameObject klokkestreng;
   Sequence klokkSequence;
   /// <summary>
-  /// Sized for three groups, so petGroup must hold at most three entries or RandomizePets overruns
-  /// this array.
+  /// One shown pet per group, sized in RandomizePets.
   /// </summary>
-  GameObject[] activePets = new GameObject[3];
+  GameObject[] activePets;
 
   // Start is called before the first frame update
   void Start() {
@@ -25,6 +24,7 @@ public class hb_PetRandomizer : MonoBehaviour, IHomebaseClickToPlay {
   }
 
   void RandomizePets() {
+    activePets = new GameObject[petGroup.Length];
     for (int i = 0; i < petGroup.Length; i++) {
       // Disable all children
       foreach (Transform child in petGroup[i].transform) {

@@ -16,15 +16,15 @@ public class hb_windowSnow : MonoBehaviour, IHomebaseEEToggle {
    public int playEE() {
     if (!isActive) {
       showEE();
-      return 1;
+      return isActive ? 1 : 0;
     } else {
       hideEE();
-      return 0;
+      return isActive ? 1 : 0;
     }
   }
 
   void showEE() {
-    // While a fade runs the click does nothing, but playEE still returns 1 or 0 as if it toggled.
+    // While a fade runs the click does nothing, and playEE returns the unchanged state.
     if (!isAnimating) {
       isAnimating = true;
       mySnow.Play(); 

@@ -28,9 +28,9 @@ public class main_Walker : MonoBehaviour
 		startPos = this.transform.position;
 
 		if (numberOfWalkerStates > 1) {
-			// Random.Range with ints excludes the max, so the first pick is 1 to
-			// numberOfWalkerStates-1, unlike the later pick.
-			myAnimator.SetInteger ("CurrentWalker", Random.Range (1, numberOfWalkerStates));
+			// Random.Range with ints excludes the max, so the pick is 1 to numberOfWalkerStates, as
+			// the later pick.
+			myAnimator.SetInteger ("CurrentWalker", Random.Range (1, numberOfWalkerStates + 1));
 			myAnimator.SetTrigger ("SwitchWalker");
 		}
 
@@ -98,6 +98,7 @@ public class main_Walker : MonoBehaviour
 	}
 
 	void OnDestroy() {
-		DOTween.KillAll (false);
+		walkSequence.Kill ();
+		DOTween.Kill (this.transform);
 	}
 }

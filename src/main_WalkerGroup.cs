@@ -108,6 +108,7 @@ public class main_WalkerGroup : MonoBehaviour
 
 	void OnDestroy ()
 	{
-		DOTween.KillAll (false);
+		walkSequence.Kill ();
+		DOTween.Kill (this.transform);
 	}
 }

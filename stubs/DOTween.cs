@@ -341,6 +341,12 @@ namespace DG.Tweening
             foreach (Tween t in all) t.Kill(complete);
             return all.Length;
         }
+        public static int Kill(object targetOrId, bool complete = false)
+        {
+            Tween[] hit = tweens.Where(t => t.owner == null && t.target == targetOrId).ToArray();
+            foreach (Tween t in hit) t.Kill(complete);
+            return hit.Length;
+        }
 
         internal static Tweener Make<T>(Func<T> getter, Action<T> setter, T end, float duration, Func<T, T, float, T> lerp)
         {

@@ -104,6 +104,11 @@ public class AmbientTests : SceneryTest
         EngineHost.RunFor(7.5f);
         Assert.True(sparkle.state == PlayState.Playing && sparkle.time < 9.0);
         Assert.Equal(new[] { 0f, 2f, 9f }, new[] { steam.color.a, drinker.triggers.Count, bear.triggers.Count });
+
+        float x = walker.transform.position.x;
+        Object.Destroy(skaters.gameObject);
+        EngineHost.RunFor(1f);
+        Assert.Equal((true, 10), (walker.transform.position.x != x, bear.triggers.Count));
     }
 
     static void Near(Vector3 expected, Vector3 actual) { Assert.True(expected == actual, expected + " != " + actual); }

@@ -96,7 +96,7 @@ public class HouseTests : SceneryTest
         EngineHost.Frames(2);
 
         Tap(4f);
-        Tap(-6f);
+        Drag(-6f, 5f);
         Assert.True(tv.isPlaying);
         Drag(4f);
         EngineHost.RunFor(1f);

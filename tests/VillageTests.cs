@@ -54,7 +54,8 @@ public class VillageTests : SceneryTest
         EngineHost.Frame();
         Quaternion hands = clock.minuteHand.transform.rotation;
 
-        foreach (float x in new[] { 0f, 2f, -2f, 4f }) Tap(x);
+        foreach (float x in new[] { 0f, 2f, 4f }) Tap(x);
+        Drag(-2f, 5f);
         Drag(2f);
         EngineHost.RunFor(1f);
         Assert.True(clock.GetComponent<AudioSource>().isPlaying && Quaternion.Angle(hands, clock.minuteHand.transform.rotation) > 10f);
@@ -73,6 +74,7 @@ public class VillageTests : SceneryTest
     [Theory]
     [InlineData(null, "0 a a")]
     [InlineData("", "0 a a")]
+    [InlineData(" \n", "0 a a")]
     [InlineData("{\"items\":[{\"key\":\"Carousel\",\"value\":1},{\"key\":\"Window\",\"value\":2},{\"key\":\"Rug\",\"value\":1}]}", "1 c b")]
     public void VillageAndHouseStatesComeBackAndAMissingOrEmptyFileGivesTheFirst(string file, string shown)
     {
