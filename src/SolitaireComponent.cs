@@ -621,7 +621,8 @@ public class SolitaireComponent : MonoBehaviour {
     public IEnumerator pulseColorOfTopCardInStack(SolitaireEngine.SolStack stack, float pulseTime, Color pulseColor, Color pulseColorEnd, int iterations = 1) {
         if (stack.Count > 0) {
             Card card = stack[stack.Count - 1];
-            SpriteRenderer[] rends = ((GameObject)card.gameObject).GetComponentsInChildren<SpriteRenderer>();
+            // The card and its back design pulse; the shadow ([2]) keeps its translucent black.
+            SpriteRenderer[] rends = ((GameObject)card.gameObject).GetComponentsInChildren<SpriteRenderer>().Take(2).ToArray();
 
             if (rends.Length < 0) {
                 yield break;
@@ -653,6 +654,10 @@ public class SolitaireComponent : MonoBehaviour {
         }
     }
     void setUpHint() {
+        // A new game replaces the marker of the last one.
+        if (hintInstantiate != null) {
+            Destroy(hintInstantiate);
+        }
         hintInstantiate = Instantiate<GameObject>(hintPulse);
         hintInstantiate.GetComponent<SpriteRenderer>().sortingOrder = animateSortingOrder;
         hintInstantiate.SetActive(false);
@@ -838,7 +843,6 @@ public class SolitaireComponent : MonoBehaviour {
                 return;
             }
             _removeHint();
-            float velocity = 0.4f;
 
             // isAnimating stays false unless some card is still more than the snap distance from
             // its target this frame.
@@ -890,6 +894,7 @@ public class SolitaireComponent : MonoBehaviour {
 
                             animationActiveList.Add(sr);
                             animationActiveList.Add(sr2);
+                            float velocity = 0.4f;
                             // Long moves travel 30% of the remaining distance each frame. Short
                             // ones move at no more than 0.4 units per frame, and never more than
                             // the distance left. Stacks with fewer than 5 cards go at half speed,
@@ -1041,7 +1046,10 @@ public class SolitaireComponent : MonoBehaviour {
         }
         var moves = game.solver.FindMoves();
         if (moves.Count == 0) {
-            playHintAnimation(new Move() { fromStack = game.stacks[0], cardIndex = 0, toStack = game.stacks[0] });
+            // With no move the marker points at the stock, if it has a card.
+            if (game.stacks[0].Count > 0) {
+                playHintAnimation(new Move() { fromStack = game.stacks[0], cardIndex = 0, toStack = game.stacks[0] });
+            }
             return;
         }
 
@@ -1109,15 +1117,12 @@ public class SolitaireComponent : MonoBehaviour {
             }
         } else {
             hasKeyDown = Input.anyKey;
+            // The keys go through Undo and Redo, which refuse while cards move or the game is over.
             if (Input.GetKeyDown(KeyCode.A)) {
-                if (game.Undo()) {
-                    CreateSprites();
-                }
+                Undo();
             }
             if (Input.GetKeyDown(KeyCode.B)) {
-                if (game.Redo()) {
-                    CreateSprites();
-                }
+                Redo();
             }
             if (Input.GetKeyDown(KeyCode.C)) {
                 game.ReshuffleAndDeal();

@@ -462,5 +462,11 @@ public class SolitaireTests : EngineTest
         Assert.False(game.CheckWin());
         for (int f = 2; f < 6; f++) { game.stacks[f].Clear(); game.stacks[f].AddSuit((Suit)(f - 1)); }
         Assert.True(game.CheckWin());
+
+        // A variant without a talon deals nothing; an int switch without its value keeps its default.
+        Assert.True(game.LoadText("game width:2 height:1\nfoundation 0 0 | build ascend startrank | win cardcount:13\ntableau 1 0\ndeal 1 52 open"));
+        game.NewGame(7);
+        Assert.Equal(new[] { 0, 52 }, new[] { game.stacks[0].buildRule.startRank, game.stacks[1].Count });
+        Assert.False(game.ReshuffleAndDeal());
     }
 }

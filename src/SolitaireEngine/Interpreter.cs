@@ -84,7 +84,7 @@ namespace SolitaireEngine {
           game.stacks.Add(s);
           attached.Add(attach);
         } catch (System.Exception) {
-          // too few words, a number that does not parse, or an int switch without its value
+          // too few words, or a number that does not parse
           return false;
         }
       }

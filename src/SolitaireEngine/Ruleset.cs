@@ -1,8 +1,8 @@
 namespace SolitaireEngine {
   /// <summary>
   /// One of the four rules of a stack (build, move, win, deal).  The public fields are the switches a game
-  /// file turns on by name <see cref="Utility.ReflectObject"/>; a rule with none allows everything.  No two
-  /// switch names may hold one another, since a name anywhere in the text counts.
+  /// file turns on by name <see cref="Utility.ReflectObject"/>; a rule with none allows everything.  A switch
+  /// is named by a word of its own, so one name inside another does not count.
   /// </summary>
   public class Ruleset {
     /// <summary>

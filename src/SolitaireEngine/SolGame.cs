@@ -278,7 +278,11 @@ public class SolGame : GameInfo {
   /// This method allows the Game to test if the dealing can happen.
   /// </summary>
   /// <returns></returns>
-  public virtual bool CanDeal() { return FindStack<Talon>().CanDeal(); }
+  public virtual bool CanDeal() {
+    // A game without a talon has nothing to deal.
+    Talon t = FindStack<Talon>();
+    return t != null && t.CanDeal();
+  }
 
   /// <summary>
   /// if the game has an internal state change, this is called which lets the graphical display know a redraw is needed.

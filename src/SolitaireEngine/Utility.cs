@@ -45,17 +45,20 @@ namespace SolitaireEngine {
       foreach(var field in allFields) {
           string name = field.Name.ToLower();
           object v = field.GetValue(obj);
-          // A field name anywhere in the text counts as a match, including inside longer words.
-          if (rules.IndexOf(name) != -1) {
+          // A field is named by a word of its own, "name" or "name:value"; a name inside a
+          // longer word does not count.
+          string word = Array.Find(rules.Split(' ', '\t'), w => w.Split(':')[0] == name);
+          if (word != null) {
               // A named bool is always set to true; rules cannot switch one off.
               if (v is bool) {
                   field.SetValue(obj, true);
               }
               else if (v is int) {
                   int nr;
-                  // Int values are read as "name:value" following a space; a missing colon throws
-                  // here.
-                  if (int.TryParse(rules.Substring(rules.IndexOf(" " + name) + name.Length + 1).Split(' ')[0].Split(':')[1], out nr))
+                  // Int values are read as "name:value"; a name without a value that parses keeps
+                  // the default.
+                  string[] kv = word.Split(':');
+                  if (kv.Length > 1 && int.TryParse(kv[1], out nr))
                     field.SetValue(obj, nr);
               }
           }
