@@ -98,6 +98,11 @@ public class BookCameraController : MonoBehaviour
                 }
             }
         }
+        else if (Input.touchCount > 1)
+        {
+            // The anchor is grabbed again once one finger is left.
+            oldPointerPosition = Vector3.forward;
+        }
 
         if (!disableZooming)
         {
@@ -147,9 +152,8 @@ public class BookCameraController : MonoBehaviour
     
     public void animateReturnCamera() 
     {
-        // This tweens this object's transform, while ReturnCamera moves the controlled camera,
-        // which may be Camera.main.
-        this.transform.DOMove (initialPosition, this.returnAnimationLength, false);
+        // Tweens the controlled camera, as ReturnCamera moves it, which may be Camera.main.
+        cameraTransform.DOMove (initialPosition, this.returnAnimationLength, false);
         
         controlledCamera.DOOrthoSize (this.initialZoom, this.returnAnimationLength);
     }

@@ -155,6 +155,7 @@ public class BuilderInteractionManager : MonoBehaviour
             if (togglesToTurnOn.Contains("garland" + i))
             {
                 HelperChildren.GetChildren(placeableButtonToAdd)[0].SetActive(true);
+                currentGarlandButton = placeableButtonToAdd;
             }
             placeableButtonToAdd.transform.SetParent(GarlandToggleMenuContent.transform, false);
         }
@@ -171,6 +172,7 @@ public class BuilderInteractionManager : MonoBehaviour
             if (togglesToTurnOn.Contains("lights" + i))
             {
                 HelperChildren.GetChildren(placeableButtonToAdd)[0].SetActive(true);
+                currentLightsButton = placeableButtonToAdd;
             }
             placeableButtonToAdd.transform.SetParent(LightsToggleMenuContent.transform, false);
         }

@@ -149,7 +149,8 @@ public class BuilderShare : MonoBehaviour
         int width = (int)Mathf.Max(this.width, 1);
         int height = (int)Mathf.Max(this.height, 1);
 
-        //Generate the texture we are going to render
+        //Generate the texture we are going to render, in place of the last one
+        Destroy(rTex);
         rTex = new RenderTexture(width, height, 16);
         // ReadPixels reads from the active RenderTexture, so it must stay set until the pixels are
         // copied.
@@ -171,6 +172,8 @@ public class BuilderShare : MonoBehaviour
         Texture2D output = new Texture2D(rTex.width, rTex.height, TextureFormat.RGB24, false);
         output.ReadPixels(new Rect(0, 0, rTex.width, rTex.height), 0, 0);
         output.Apply();
+        // The pixels are copied, so the render texture is no longer the render target.
+        RenderTexture.active = null;
 
         //Return the new texture
         return output;

@@ -101,7 +101,8 @@ public class CombinedOnboardingManager : MonoBehaviour
         FirstRunPanel.SetActive(false);
         FirstRunOverlay.SetActive(false);
 
-        //enable first step on both canvases
+        //enable first step on both canvases, after turning off the step the tour was on
+        SetAllStepsInactive();
         ScreenSpaceOnboardingSteps[0].gameObject.SetActive(true);
         WorldOnboardingSteps[0].gameObject.SetActive(true);
 

@@ -47,7 +47,10 @@ public class DebugResolutionSettings : MonoBehaviour{
                                     .Where(resolution => resolution.width >= minWidthResolution)
                                     .ToArray();
         // Assumes Screen.resolutions is ordered ascending, so the last entry is the largest. If
-        // nothing is 800 wide or more, this indexes an empty array and throws.
+        // nothing is 800 wide or more, the list stays empty.
+        if(res.Length == 0){
+            return;
+        }
         Resolution highResolution = res[res.Length-1];
         string highResAR = GetAspectRatio(highResolution.width,highResolution.height);
         foreach(Resolution r in res){
@@ -135,7 +138,7 @@ public class DebugResolutionSettings : MonoBehaviour{
     * Change resolution
     */
     public void SelectNewResolution(int option){
-        if(supportedResolutions.Count < 0){
+        if(supportedResolutions.Count == 0){
             return;
         }
         currentPickedRes = supportedResolutions[option];

@@ -156,6 +156,8 @@ public class ImageShare : MonoBehaviour
         int rtWidth = (int)Mathf.Max(width, 1);
         int rtHeight = (int)Mathf.Max(height, 1);
         
+        // The render texture of the last preview is freed before a new one is made.
+        Destroy(rTex);
         rTex = new RenderTexture(rtWidth, rtHeight, 16);
         // ReadPixels reads from the active RenderTexture, so this must stay set until after the
         // read below.
@@ -187,6 +189,8 @@ public class ImageShare : MonoBehaviour
         trophycaseTex.ReadPixels(new Rect(0, 0, rTex.width, rTex.height), 0, 0);
         // Apply uploads the read pixels so the texture can be shown in the RawImage.
         trophycaseTex.Apply();
+        // The pixels are copied, so the render texture is no longer the render target.
+        RenderTexture.active = null;
 
         return trophycaseTex;
     }

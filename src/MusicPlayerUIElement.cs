@@ -38,7 +38,8 @@ public class MusicPlayerUIElement : MonoBehaviour
     private void Start()
     {
         //get refrece to the static instance of the non destory on load musicplayer singleton for managing music playback state.
-        MusicPlayer musicPlayer = FindObjectOfType<MusicPlayer>();
+        // Not found by type: a duplicate from a reloaded scene still exists until the end of this frame.
+        MusicPlayer musicPlayer = MusicPlayer.instance;
         // Without a player in the scene the buttons get no listeners and stay inert.
         if (musicPlayer != null )
         {
@@ -194,7 +195,7 @@ public class MusicPlayerUIElement : MonoBehaviour
             // Start the request and wait for a response
             yield return www.SendWebRequest();
 
-            if (!www.isNetworkError)
+            if (!www.isNetworkError && !www.isHttpError)
             {
                 // Get the downloaded audio clip
                 AudioClip audioClip = DownloadHandlerAudioClip.GetContent(www);

@@ -81,6 +81,10 @@ public class OnboardingManager : MonoBehaviour
         {
             currentStep--;
             GoToStep(currentStep);
+
+            // The overlays follow the step gone back to, as in NextStep.
+            Overlay.SetActive(!OnboardingSteps[currentStep].UseInvisibleOverlay);
+            EllipsesOverlay.SetActive(OnboardingSteps[currentStep].UseInvisibleOverlay);
         }
     }
 
@@ -91,6 +95,7 @@ public class OnboardingManager : MonoBehaviour
     {
         OnboardingCanvas.gameObject.SetActive(true);
         FirstRunPanel.SetActive(false);
+        SetAllStepsInactive();
         OnboardingSteps[0].gameObject.SetActive(true);
 
         //update (on-call step)

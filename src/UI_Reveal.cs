@@ -57,7 +57,7 @@ public class UI_Reveal : MonoBehaviour
     public void RevealOut()
     {
         // This also re-enables interaction once the panel has slid back to ReturnPos.
-        m_RectTransform.DOAnchorPos3D(ReturnPos, Duration, false).OnComplete(MakeInteractive).SetEase(EaseFactory.StopMotion(fps, revealEaseIn));
+        m_RectTransform.DOAnchorPos3D(ReturnPos, Duration, false).OnComplete(MakeInteractive).SetEase(EaseFactory.StopMotion(fps, revealEaseOut));
 
         if (fade)
         {

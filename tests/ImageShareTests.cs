@@ -54,8 +54,13 @@ public class ImageShareTests : EngineTest
         Application.platform = RuntimePlatform.Android;
 
         share.OpenShareCanvas();
+        RenderTexture first = share.rTex;
+        share.CloseShareCanvas();
+        share.OpenShareCanvas();
         share.MobileSaveImage();
         EngineHost.Frame();
+        // Opened a second time: the first render texture is freed and none is left the render target.
+        Assert.True(first == null && share.rTex != null && RenderTexture.active == null);
 
         Assert.Equal(2, tree.PlaceablesParent.transform.childCount);
         Assert.True(share.ShareCanvas.activeSelf && share.MobileSaveButton.activeSelf && !share.DesktopSaveButton.activeSelf);

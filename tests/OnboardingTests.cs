@@ -47,6 +47,7 @@ public class OnboardingTests : CalendarUiTest
         Assert.Equal((true, false, true), (manager.Overlay.activeSelf, swappedOut.activeSelf, swappedIn.activeSelf));
         Tap(prev);
         Assert.Equal(new[] { false, true, false }, Shown());
+        Assert.Equal((true, false), (manager.EllipsesOverlay.activeSelf, manager.Overlay.activeSelf));
         Tap(close);
         Assert.Equal(new[] { false, false, false }, Shown());
         Assert.False(manager.OnboardingCanvas.gameObject.activeSelf);
