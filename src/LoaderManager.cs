@@ -130,13 +130,13 @@ public class LoaderManager : MonoBehaviour
 
     void OnSceneLoadComplete(AsyncOperationHandle<SceneInstance> obj)
     {
-        // Only successful loads advance the bar and the count. The step must run while
-        // numSceneLoads still holds the total.
+        // Only successful loads advance the bar; a failed one is still counted, so loading
+        // finishes. The step must run while numSceneLoads still holds the total.
         if (obj.Status == AsyncOperationStatus.Succeeded)
         {
             stepLoadingBar();
-            completedSceneLoads++;
         }
+        completedSceneLoads++;
     }
 
     void onAllSceneLoadingComplete()

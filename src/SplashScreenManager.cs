@@ -8,7 +8,7 @@ public class SplashScreenManager : MonoBehaviour
     public float displayTime = 2.0f;
     IEnumerator Start()
     {
-        yield return new WaitForEndOfFrame();
+        yield return new WaitForSeconds(displayTime);
         goToNextScene();
     }
 

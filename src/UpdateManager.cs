@@ -36,6 +36,7 @@ public class UpdateManager : MonoBehaviour
     private void DownloadComplete(AsyncOperationHandle obj)
     {
         ReadyToContinue();
+        Addressables.Release(obj);
     }
 
     private void DownloadSizeAcquired(AsyncOperationHandle<long> obj)
@@ -43,6 +44,7 @@ public class UpdateManager : MonoBehaviour
         //if we couldn't get the download size (which typically should only be needed when we have something above 0 KB)
         if (obj.Status != AsyncOperationStatus.Succeeded)
         {
+            Addressables.Release(obj);
             ReadyToContinue();
             return;
         }
@@ -55,13 +57,14 @@ public class UpdateManager : MonoBehaviour
         {
             ReadyToContinue();
         }
-
+        Addressables.Release(obj);
     }
 
     public void CommenceAddressableDownload()
     {
         ConfirmDownloadPanel.SetActive(false);
-        // false keeps the handle alive, so PercentComplete can still be read in Update.
+        // false keeps the handle alive, so PercentComplete can still be read in Update;
+        // DownloadComplete releases it.
         videoBundleDownload = Addressables.DownloadDependenciesAsync(assetLabelReference.RuntimeKey, false);
         videoBundleDownload.Completed += DownloadComplete;
         downloadingBundle = true;

@@ -151,6 +151,9 @@ public class Activate : MonoBehaviour
         {
             onSuccess(www);
         }
+
+        // The reply has been read; free the request.
+        www.Dispose();
     }
 
     void onSuccess(UnityWebRequest www)

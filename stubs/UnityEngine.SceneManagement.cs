@@ -75,6 +75,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         internal bool done;
         internal AsyncOperationStatus status;
         internal Exception error;
+        internal bool released;
         internal event Action<AsyncOperationBase> completed;
         internal void Finish(object value, AsyncOperationStatus s)
         {
@@ -93,7 +94,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public AsyncOperationStatus Status { get { return op == null ? AsyncOperationStatus.None : op.status; } }
         public float PercentComplete { get { return op == null ? 0f : op.done ? 1f : op.percent(); } }
         public object Result { get { return op?.result; } }
-        public bool IsValid() { return op != null; }
+        public bool IsValid() { return op != null && !op.released; }
         public event Action<AsyncOperationHandle> Completed
         {
             add { var o = op; o.OnComplete(b => value(new AsyncOperationHandle(o))); }
@@ -109,7 +110,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public AsyncOperationStatus Status { get { return op == null ? AsyncOperationStatus.None : op.status; } }
         public float PercentComplete { get { return op == null ? 0f : op.done ? 1f : op.percent(); } }
         public TObject Result { get { return op != null && op.result is TObject t ? t : default(TObject); } }
-        public bool IsValid() { return op != null; }
+        public bool IsValid() { return op != null && !op.released; }
         public event Action<AsyncOperationHandle<TObject>> Completed
         {
             add { var o = op; o.OnComplete(b => value(new AsyncOperationHandle<TObject>(o))); }
@@ -220,10 +221,19 @@ namespace UnityEngine.AddressableAssets
             return new AsyncOperationHandle(op);
         }
 
-        /// <summary>Loads the scene through SceneManager; done the next frame.</summary>
+        /// <summary>Releases the operation: its handles are no longer valid.</summary>
+        public static void Release(AsyncOperationHandle handle) { handle.op.released = true; }
+
+        /// <summary>Loads the scene through SceneManager; done the next frame. An empty key is no address: it fails.</summary>
         public static AsyncOperationHandle<SceneInstance> LoadSceneAsync(object key, LoadSceneMode loadMode = LoadSceneMode.Single)
         {
             string name = Label(key);
+            if (name == "")
+            {
+                var failed = new AsyncOperationBase { error = new Exception("InvalidKeyException: no location for an empty key") };
+                EngineHost.Schedule(Time.time, () => failed.Finish(null, AsyncOperationStatus.Failed));
+                return new AsyncOperationHandle<SceneInstance>(failed);
+            }
             return new AsyncOperationHandle<SceneInstance>(NextFrame(() =>
             {
                 SceneManager.LoadNow(name, loadMode);

@@ -21,7 +21,7 @@ public abstract class StartPathTest : EngineTest
         EngineHost.Clipboard = clipboard;
         StartScenes.Register();
         SceneManager.LoadScene("Bootstrap");
-        Assert.True(EngineHost.RunUntil(() => (activate = UnityEngine.Object.FindObjectOfType<Activate>()) != null, 20));
+        Assert.True(EngineHost.RunUntil(() => (activate = UnityEngine.Object.FindObjectOfType<Activate>()) != null, 150));
         EngineHost.Frame();
     }
 
@@ -90,7 +90,7 @@ public class StartTests : StartPathTest
         SystemInfo.deviceType = device;
         StartScenes.Register();
         SceneManager.LoadScene("Bootstrap");
-        EngineHost.Frames(10);
+        EngineHost.RunFor(3f);
         Assert.Equal(scene, SceneManager.GetActiveScene().name);
     }
 

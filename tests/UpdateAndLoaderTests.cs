@@ -98,6 +98,14 @@ public class UpdateAndLoaderTests : StartPathTest
         EngineHost.RunFor(1f);
         Assert.Equal("MainScene", Active);
         Assert.Equal("introgeneral1", loader.loaderCanvas.backgroundImage.sprite.name);
+
+        // A scene that fails to load still ends the load, so the next Load goes through.
+        loader.Load(new LoaderSettings { backgroundImage = "Images/Loaders/introgeneral2", nextScenes = new[] { "" } });
+        EngineHost.RunFor(1f);
+        Assert.Equal("MainScene", Active);
+        loader.Load(new LoaderSettings { backgroundImage = "Images/Loaders/introgeneral1", nextScenes = new[] { "Homebase" } });
+        EngineHost.RunFor(1f);
+        Assert.Equal("Homebase", Active);
     }
 
     [Fact]
