@@ -45,11 +45,11 @@ public abstract class SceneryTest : EngineTest
     protected static Vector3 ScreenAt(float x) { return Camera.main.WorldToScreenPoint(new Vector3(x, 0f, 0f)); }
     protected static void Tap(float x) { Vector3 s = ScreenAt(x); EngineHost.Click(s.x, s.y); }
 
-    /// <summary>A press the given pixels above x (by default 0.4 of the screen, a drag) and a release on x.</summary>
-    protected static void Drag(float x, float pixels = 0f)
+    /// <summary>A press the given pixels above x (by default 400, a drag) and a release on x.</summary>
+    protected static void Drag(float x, float pixels = 400f)
     {
         Vector3 s = ScreenAt(x);
-        EngineHost.MouseAt(s.x, s.y + (pixels > 0f ? pixels : Screen.height * 0.4f)); EngineHost.MouseButton(0, true); EngineHost.Frame();
+        EngineHost.MouseAt(s.x, s.y + pixels); EngineHost.MouseButton(0, true); EngineHost.Frame();
         EngineHost.MouseAt(s.x, s.y); EngineHost.MouseButton(0, false); EngineHost.Frame();
     }
 
