@@ -65,9 +65,9 @@ public class DateModel : MonoBehaviour
 
                 if (!dateModel)
                 {
-                    var obj = new GameObject();
-                    dateModel = obj.AddComponent<DateModel>();
-                    obj.name = "DateModel";
+                    var dateModelObject = new GameObject();
+                    dateModel = dateModelObject.AddComponent<DateModel>();
+                    dateModelObject.name = "DateModel";
                     dateModel.Init();
                 }
                 else

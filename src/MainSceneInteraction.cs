@@ -103,16 +103,16 @@ public class MainSceneInteraction : MonoBehaviour
 
                     case "MainsceneEEToggle":
                         //update the database
-                        int currentValue1 = highestCollider.transform.gameObject.GetComponent<IMainsceneEEToggle>().playEE();
+                        int toggleValue = highestCollider.transform.gameObject.GetComponent<IMainsceneEEToggle>().playEE();
                         // The GameObject name is the save key and must match the name under which
                         // the data manager lists it.
-                        mainsceneDataManager.StateUpdate(highestCollider.transform.gameObject.name, currentValue1);
+                        mainsceneDataManager.StateUpdate(highestCollider.transform.gameObject.name, toggleValue);
                         break;
 
                     case "MainsceneEECycle":
                         //update the database
-                        int currentValue2 = highestCollider.transform.gameObject.GetComponent<IMainsceneEECycle>().cycleDecor();
-                        mainsceneDataManager.StateUpdate(highestCollider.transform.gameObject.name, currentValue2);
+                        int cycleValue = highestCollider.transform.gameObject.GetComponent<IMainsceneEECycle>().cycleDecor();
+                        mainsceneDataManager.StateUpdate(highestCollider.transform.gameObject.name, cycleValue);
                         break;
                     case "MainsceneEEClickToPlay":
                         //no need to update the database since there are no values to store

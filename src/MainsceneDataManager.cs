@@ -71,14 +71,14 @@ public class MainsceneDataManager : MonoBehaviour
 
 
         //go through the lists of toggles and cycles and set them to their states
-        int defaultValue;
+        int savedValue;
         foreach (GameObject toggle in MainsceneToggles)
         {
             // Lookup is by GameObject name, so two listed objects with the same name share one
             // entry.
-            if(MainsceneDataItems.TryGetValue(toggle.name, out defaultValue))
+            if(MainsceneDataItems.TryGetValue(toggle.name, out savedValue))
             {
-                toggle.GetComponent<IMainsceneEEToggle>().applyCurrentState(defaultValue);
+                toggle.GetComponent<IMainsceneEEToggle>().applyCurrentState(savedValue);
             }
             else
             {
@@ -87,9 +87,9 @@ public class MainsceneDataManager : MonoBehaviour
         }
         foreach (GameObject cycle in MainsceneCycles)
         {
-            if (MainsceneDataItems.TryGetValue(cycle.name, out defaultValue))
+            if (MainsceneDataItems.TryGetValue(cycle.name, out savedValue))
             {
-                cycle.GetComponent<IMainsceneEECycle>().applyCurrentState(defaultValue);
+                cycle.GetComponent<IMainsceneEECycle>().applyCurrentState(savedValue);
             }
             else
             {

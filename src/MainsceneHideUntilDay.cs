@@ -8,21 +8,21 @@ public class MainsceneHideUntilDay : MonoBehaviour
 	// Start is called before the first frame update
 	void Start()
     {
-		bool thing = true;
+		bool activeWhenReached = true;
 		if (showUntilDayReached)
 		{
-			thing = false;
+			activeWhenReached = false;
 		}
 
 		// Reached when the day is past hideUntilDay or that day's activity is visited.
 		// hideUntilDay must be at least 1. showUntilDayReached inverts the result.
 		if (DateModel.instance.CurrentCalendarDay > hideUntilDay || DateModel.instance.VisitedActivities[hideUntilDay - 1])
 		{
-			gameObject.SetActive(thing);
+			gameObject.SetActive(activeWhenReached);
 		}
 		else
 		{
-			gameObject.SetActive(!thing);
+			gameObject.SetActive(!activeWhenReached);
 		}
 	}
 

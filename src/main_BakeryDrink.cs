@@ -16,16 +16,16 @@ public class main_BakeryDrink : MonoBehaviour {
   {
     Drinker = GetComponent<Animator>();
 
-    float speed = Random.Range(loopPauseRange.x, loopPauseRange.y);
+    float delay = Random.Range(loopPauseRange.x, loopPauseRange.y);
     // Tweening Z to 0 serves as a timer; OnComplete starts the first drink.
-    transform.DOMoveZ(0f, speed, false).OnComplete(TriggerDrink);
+    transform.DOMoveZ(0f, delay, false).OnComplete(TriggerDrink);
   }
 
   void TriggerDrink()
   {
     Drinker.SetTrigger("Drink");
     // Four seconds are added so the next wait starts after the drink animation has played.
-    float speed = Random.Range(loopPauseRange.x,loopPauseRange.y)+4f; //Anim length
-    transform.DOMoveZ(0f, speed, false).OnComplete(TriggerDrink);
+    float delay = Random.Range(loopPauseRange.x,loopPauseRange.y)+4f; //Anim length
+    transform.DOMoveZ(0f, delay, false).OnComplete(TriggerDrink);
   }
 }

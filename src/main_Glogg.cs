@@ -12,8 +12,8 @@ public class main_Glogg : MonoBehaviour {
   void Start()
   {
     Drinker = GetComponent<Animator>();
-    float speed = Random.Range(loopPauseRange.x, loopPauseRange.y);
-    transform.DOMoveZ(0f, speed, false).OnComplete(TriggerDrink);
+    float delay = Random.Range(loopPauseRange.x, loopPauseRange.y);
+    transform.DOMoveZ(0f, delay, false).OnComplete(TriggerDrink);
   }
 
   void Update()
@@ -34,7 +34,7 @@ public class main_Glogg : MonoBehaviour {
     steamPoof.Append(DOTweenModuleSprite.DOFade(Steam, 0f, 0.3f)).AppendInterval(3.3f).Append(DOTweenModuleSprite.DOFade(Steam, 1f, 0.3f));
 
     // Four seconds are added so the next wait starts after the drink animation has played.
-    float speed = Random.Range(loopPauseRange.x,loopPauseRange.y)+4f; //Anim length
-    transform.DOMoveZ(0f, speed, false).OnComplete(TriggerDrink);
+    float delay = Random.Range(loopPauseRange.x,loopPauseRange.y)+4f; //Anim length
+    transform.DOMoveZ(0f, delay, false).OnComplete(TriggerDrink);
   }
 }
