@@ -194,8 +194,7 @@ public class DateModel : MonoBehaviour
         // calendar day.
         if (timeSinceLastVisit.Days >= 1)
         {
-            DateTime lastVisit = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day);
-            currentDateStorage.lastVisit = lastVisit;
+            currentDateStorage.lastVisit = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day);
 
             updateConsecutiveDays(timeSinceLastVisit.Days);
             updateDateObjectStorage();

@@ -41,7 +41,7 @@ public class sparkleRandom : MonoBehaviour {
 		// The integer range is divided by 12 and treated as a frame number. The default of 2 to 97
 		// gives about 0.17 to 8.08 seconds, and the top of the range is excluded.
 		float randomStartTime = (float) Random.Range(this.loopRangeIn, this.loopRangeOut) / 12f;
-		myDirector.time = (double)randomStartTime;
+		myDirector.time = randomStartTime;
 		this.myDirector.Play(); 
 	}
 }
