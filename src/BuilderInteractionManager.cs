@@ -388,8 +388,8 @@ public class BuilderInteractionManager : MonoBehaviour
                     draggingThresholdReached = true;
                     DraggedObject.transform.position = worldPoint;
                     //Now check if whatever we are hovering over is the tree, if its not the tree, make it half transparent.
-                    Vector3 worldPoint2 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                    RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(worldPoint2.x, worldPoint2.y), Vector2.zero);
+                    Vector3 pointerWorldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                    RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(pointerWorldPoint.x, pointerWorldPoint.y), Vector2.zero);
                     if (hits.Length != 0)
                     {
                         bool foundTreeArea = false;

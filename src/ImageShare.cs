@@ -183,15 +183,15 @@ public class ImageShare : MonoBehaviour
 
         // Create a new texture that the camera's output will be 
         // written to
-        Texture2D trophycaseTex = new Texture2D(rTex.width, rTex.height, TextureFormat.RGB24, false);
+        Texture2D outputTex = new Texture2D(rTex.width, rTex.height, TextureFormat.RGB24, false);
 
         // Write the pixels from the RenderTexture to the Texture2D
-        trophycaseTex.ReadPixels(new Rect(0, 0, rTex.width, rTex.height), 0, 0);
+        outputTex.ReadPixels(new Rect(0, 0, rTex.width, rTex.height), 0, 0);
         // Apply uploads the read pixels so the texture can be shown in the RawImage.
-        trophycaseTex.Apply();
+        outputTex.Apply();
         // The pixels are copied, so the render texture is no longer the render target.
         RenderTexture.active = null;
 
-        return trophycaseTex;
+        return outputTex;
     }
 }

@@ -204,11 +204,11 @@ public class VideoManager : MonoBehaviour
 
         var aspect = width/height;
 
-        float f = 16f/9f;
+        float videoAspect = 16f/9f;
 
         // Wider than 16:9: fit the height and leave side bars. Otherwise fit the width. For
         // example, a world size of 20 x 10 (aspect 2) scales to 17.78 x 10.
-        if(aspect > f)
+        if(aspect > videoAspect)
         {
             quadVideoPlayer.transform.localScale = new Vector3(height*(16f/9f), height, 1);
         }
@@ -224,18 +224,18 @@ public class VideoManager : MonoBehaviour
         var width = ScreenSize.GetScreenToWorldWidth;
         var aspect = width/height;
 
-        float f = 16f/9f;
+        float videoAspect = 16f/9f;
 
         // 16:9 or wider keeps scale 1. Narrower screens shrink proportionally, e.g. 4:3 gives
         // 0.75.
-        if(aspect >= f)
+        if(aspect >= videoAspect)
         {
             videoPlayerCanvasMobile.transform.localScale = new Vector3(1f, 1f, 1);
             videoPlayerCanvasDesktop.transform.localScale = new Vector3(1f, 1f, 1);
         }
         else
         {
-            float scaleVal = aspect/f;
+            float scaleVal = aspect/videoAspect;
 
             videoPlayerCanvasMobile.transform.localScale = new Vector3(scaleVal, scaleVal, 1);
             videoPlayerCanvasDesktop.transform.localScale = new Vector3(scaleVal, scaleVal, 1);
@@ -249,16 +249,16 @@ public class VideoManager : MonoBehaviour
         var width = ScreenSize.GetScreenToWorldWidth;
         var aspect = width/height;
 
-        float f = 16f/9f;
+        float videoAspect = 16f/9f;
 
         // The poster's base scale is 100. It shrinks by the same ratio, e.g. to 75 at 4:3.
-        if(aspect >= f)
+        if(aspect >= videoAspect)
         {
             posterImage.transform.localScale = new Vector3(100, 100, 1);
         }
         else
         {
-            float scaleVal = aspect/f;
+            float scaleVal = aspect/videoAspect;
             posterImage.transform.localScale = new Vector3(scaleVal*100, scaleVal*100, 1);
         }
 
