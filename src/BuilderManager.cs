@@ -16,7 +16,7 @@ public class BuilderManager : MonoBehaviour
 
     private Dictionary<string, GameObject> CurrentActiveToggles = new Dictionary<string, GameObject>();
     private List<GameObject> CurrentActivePlaceables = new List<GameObject>();
-    private int currentSortingNumber = 5;
+    private int currentSortingNumber = sortingStartNumber;
 
     private const int sortingStartNumber = 5;
 
@@ -162,7 +162,7 @@ public class BuilderManager : MonoBehaviour
             Destroy(CurrentActivePlaceables[i]);
         }
         // Resets to sortingStartNumber so the next placeable goes back to list index 0.
-        currentSortingNumber = 5;
+        currentSortingNumber = sortingStartNumber;
 
         foreach (KeyValuePair<string, GameObject> toggle in CurrentActiveToggles)
         {
