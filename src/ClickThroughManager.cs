@@ -158,8 +158,7 @@ public class ClickThroughManager : MonoBehaviour
         float unitsInWidth = ScreenSize.GetScreenToWorldWidth;
 
 
-        float expectedWidth = unitsInHeight;
-        float expectedRatio = unitsInWidth / expectedWidth;
+        float expectedRatio = unitsInWidth / unitsInHeight;
         float aspectRatio = 16f / 9f;
 
         // Screens at 16:9 or wider keep the base scale. Only narrower ones shrink.

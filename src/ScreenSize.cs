@@ -14,8 +14,7 @@ public class ScreenSize
         {
             Vector2 topRightCorner = new Vector2(1, 1);
             Vector2 edgeVector = Camera.main.ViewportToWorldPoint(topRightCorner);
-            var height = edgeVector.y * 2;
-            return height;   
+            return edgeVector.y * 2;
         }
     }
 
@@ -24,8 +23,7 @@ public class ScreenSize
         {
             Vector2 topRightCorner = new Vector2(1, 1);
             Vector2 edgeVector = Camera.main.ViewportToWorldPoint(topRightCorner);
-            var width = edgeVector.x * 2;
-            return width;   
+            return edgeVector.x * 2;
         }
     }
 
