@@ -128,11 +128,11 @@ public class LoaderManager : MonoBehaviour
         }
     }
 
-    void OnSceneLoadComplete(AsyncOperationHandle<SceneInstance> obj)
+    void OnSceneLoadComplete(AsyncOperationHandle<SceneInstance> handle)
     {
         // Only successful loads advance the bar; a failed one is still counted, so loading
         // finishes. The step must run while numSceneLoads still holds the total.
-        if (obj.Status == AsyncOperationStatus.Succeeded)
+        if (handle.Status == AsyncOperationStatus.Succeeded)
         {
             stepLoadingBar();
         }

@@ -33,23 +33,23 @@ public class UpdateManager : MonoBehaviour
         downloadSizeReturn.Completed += DownloadSizeAcquired;
     }
 
-    private void DownloadComplete(AsyncOperationHandle obj)
+    private void DownloadComplete(AsyncOperationHandle handle)
     {
         ReadyToContinue();
-        Addressables.Release(obj);
+        Addressables.Release(handle);
     }
 
-    private void DownloadSizeAcquired(AsyncOperationHandle<long> obj)
+    private void DownloadSizeAcquired(AsyncOperationHandle<long> handle)
     {
         //if we couldn't get the download size (which typically should only be needed when we have something above 0 KB)
-        if (obj.Status != AsyncOperationStatus.Succeeded)
+        if (handle.Status != AsyncOperationStatus.Succeeded)
         {
-            Addressables.Release(obj);
+            Addressables.Release(handle);
             ReadyToContinue();
             return;
         }
         // Sizes at or below the threshold skip the prompt and continue at once.
-        if (obj.Result > DownloadThreshold) //file is greater than 500 KB, ask for confirmation
+        if (handle.Result > DownloadThreshold) //file is greater than 500 KB, ask for confirmation
         {
             ConfirmDownloadPanel.SetActive(true);
         }
@@ -57,7 +57,7 @@ public class UpdateManager : MonoBehaviour
         {
             ReadyToContinue();
         }
-        Addressables.Release(obj);
+        Addressables.Release(handle);
     }
 
     public void CommenceAddressableDownload()
