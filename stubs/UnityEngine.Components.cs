@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): renderers, the camera and its conversions, canvases,
-// 2D colliders with Physics2D point hits, Animator, AudioSource and ParticleSystem keeping the state the
-// scripts set and read. Not Unity: a plain stand-in; rendering draws nothing.
+// 2D colliders with Physics2D point hits, and Animator keeping the state the scripts set and read.
+// Not Unity: a plain stand-in; rendering draws nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
