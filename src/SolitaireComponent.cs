@@ -266,7 +266,7 @@ public class SolitaireComponent : MonoBehaviour {
         }
 
         verticalSize = (float)(_getCamera().orthographicSize * 2.0) * 0.9f;
-        horizontalSize = (float)(verticalSize * screenWidth / screenHeight) * 0.98f;
+        horizontalSize = (verticalSize * screenWidth / screenHeight) * 0.98f;
 
         // The card scale is the smaller of the width fit and the height fit, with a margin of half
         // a column and a quarter row. For example, with a horizontal size of 17.6, 7 columns and a

@@ -177,7 +177,7 @@ namespace SolitaireEngine {
         if (r == null)
         r = Rand.Instance;
 
-      int length = (int)cards.Count;
+      int length = cards.Count;
       List<Card> card = new List<Card>(cards);
       cards.Clear();
             while (card.Count > 0 && length-- > 0) {
@@ -299,8 +299,7 @@ namespace SolitaireEngine {
     /// <param name="idx"></param>
     /// <param name="toStack"></param>
     public void MoveCards(int idx, Stack toStack) {
-      Stack o = RemoveCardsAt(idx, Count);
-      toStack.AddStack(o);
+      toStack.AddStack(RemoveCardsAt(idx, Count));
     }
 
     /// <summary>

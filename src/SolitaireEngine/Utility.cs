@@ -28,7 +28,7 @@ namespace SolitaireEngine {
     public static int Lerp(int from, int to, float percent) {
       float d = (float)(to - from);
       // The result is truncated toward zero: from 0 to 3 at 0.5 gives 1.
-      return (int)(from + (((float)d) * percent));
+      return (int)(from + (d * percent));
     }
 
     /// <summary>
