@@ -244,18 +244,18 @@ public class SolitaireComponent : MonoBehaviour {
         // Every card object gets two child renderers in a fixed order: the back design, then the
         // shadow. Other code reaches them as GetComponentsInChildren<SpriteRenderer>()[1] and [2],
         // where [0] is the card itself, so adding or reordering children breaks those lookups.
-        GameObject go2 = new GameObject(name + "_design");
-        SpriteRenderer sr2 = go2.AddComponent<SpriteRenderer>();
-        sr2.sprite = sprites[spriteIndices[54]];
-        sr2.transform.parent = sr.transform;
-        sr2.enabled = false;
+        GameObject designObject = new GameObject(name + "_design");
+        SpriteRenderer designRenderer = designObject.AddComponent<SpriteRenderer>();
+        designRenderer.sprite = sprites[spriteIndices[54]];
+        designRenderer.transform.parent = sr.transform;
+        designRenderer.enabled = false;
 
-        GameObject go3 = new GameObject(name + "_shadow");
-        SpriteRenderer sr3 = go3.AddComponent<SpriteRenderer>();
-        sr3.sprite = sprites[spriteIndices[0]];
-        sr3.transform.parent = sr.transform;
-        sr3.enabled = false;
-        sr3.color = new Color(0, 0, 0, 0.5f);
+        GameObject shadowObject = new GameObject(name + "_shadow");
+        SpriteRenderer shadowRenderer = shadowObject.AddComponent<SpriteRenderer>();
+        shadowRenderer.sprite = sprites[spriteIndices[0]];
+        shadowRenderer.transform.parent = sr.transform;
+        shadowRenderer.enabled = false;
+        shadowRenderer.color = new Color(0, 0, 0, 0.5f);
 
         return go;
     }
@@ -524,19 +524,19 @@ public class SolitaireComponent : MonoBehaviour {
                     sr.transform.rotation = Quaternion.identity;
                 }
 
-                SpriteRenderer sr2 = card.GetComponentsInChildren<SpriteRenderer>()[1];
-                sr2.sortingOrder = sr.sortingOrder + 1;
-                sr2.enabled = (cardVisible && !icard.open);
+                SpriteRenderer designRenderer = card.GetComponentsInChildren<SpriteRenderer>()[1];
+                designRenderer.sortingOrder = sr.sortingOrder + 1;
+                designRenderer.enabled = (cardVisible && !icard.open);
                 // A fully transparent cardBackColor (the default alpha of 0) acts as "unset" and
                 // falls back to grey tinting.
                 if (cardBackColor.a != 0) {
-                    sr2.color = cardBackColor;
+                    designRenderer.color = cardBackColor;
                 } else {
-                    sr2.color = Color.grey;
+                    designRenderer.color = Color.grey;
                 }
 
-                SpriteRenderer sr3 = card.GetComponentsInChildren<SpriteRenderer>()[2];
-                sr3.enabled = false;
+                SpriteRenderer shadowRenderer = card.GetComponentsInChildren<SpriteRenderer>()[2];
+                shadowRenderer.enabled = false;
 
                 card.Init(game, stack, icard, cind2);
                 ++cind;
@@ -813,10 +813,10 @@ public class SolitaireComponent : MonoBehaviour {
                         previousDelta = go.transform.position;
                     }
 
-                    SpriteRenderer sr2 = go.GetComponentsInChildren<SpriteRenderer>()[2];
-                    sr2.sortingOrder = shadowSortingOrder;
-                    sr2.transform.position = sr.transform.position + shadowOffset;
-                    sr2.enabled = shadows;
+                    SpriteRenderer shadowRenderer = go.GetComponentsInChildren<SpriteRenderer>()[2];
+                    shadowRenderer.sortingOrder = shadowSortingOrder;
+                    shadowRenderer.transform.position = sr.transform.position + shadowOffset;
+                    shadowRenderer.enabled = shadows;
 
                     prevcard = icard;
 
@@ -865,9 +865,9 @@ public class SolitaireComponent : MonoBehaviour {
                     if (cc.card.suit == Suit.Open) {
                         continue;
                     }
-                    SpriteRenderer sr2 = cc.GetComponentsInChildren<SpriteRenderer>()[1];
-                    SpriteRenderer sr3 = cc.GetComponentsInChildren<SpriteRenderer>()[2];
-                    sr3.enabled = false;
+                    SpriteRenderer designRenderer = cc.GetComponentsInChildren<SpriteRenderer>()[1];
+                    SpriteRenderer shadowRenderer = cc.GetComponentsInChildren<SpriteRenderer>()[2];
+                    shadowRenderer.enabled = false;
                     SpriteRenderer sr = cc.GetComponent<SpriteRenderer>();
 
                     if (sr && sr.enabled) {
@@ -885,15 +885,15 @@ public class SolitaireComponent : MonoBehaviour {
 
                         sr.sortingOrder = nextSortingOrder;
                         nextSortingOrder += 2;
-                        sr2.sortingOrder = sr.sortingOrder + 1;
+                        designRenderer.sortingOrder = sr.sortingOrder + 1;
 
                         if (origin != sr.transform.position) {
                             sr.sortingOrder = sr.sortingOrder + animateSortingOrder;
-                            sr2.sortingOrder = sr.sortingOrder + 1;
+                            designRenderer.sortingOrder = sr.sortingOrder + 1;
                             Vector3 delta = origin - curpos;
 
                             animationActiveList.Add(sr);
-                            animationActiveList.Add(sr2);
+                            animationActiveList.Add(designRenderer);
                             float velocity = 0.4f;
                             // Long moves travel 30% of the remaining distance each frame. Short
                             // ones move at no more than 0.4 units per frame, and never more than
@@ -939,10 +939,10 @@ public class SolitaireComponent : MonoBehaviour {
 
                             sr.transform.position = curpos;
 
-                            SpriteRenderer sr4 = cc.GetComponentsInChildren<SpriteRenderer>()[2];
-                            sr4.sortingOrder = shadowSortingOrder;
-                            sr4.transform.position = sr.transform.position + shadowOffset;
-                            sr4.enabled = false;
+                            SpriteRenderer shadow = cc.GetComponentsInChildren<SpriteRenderer>()[2];
+                            shadow.sortingOrder = shadowSortingOrder;
+                            shadow.transform.position = sr.transform.position + shadowOffset;
+                            shadow.enabled = false;
                         }
                     }
                 }

@@ -219,12 +219,12 @@ public class TripeaksTutorial : MonoBehaviour
         var camera = canvas.worldCamera;
         // With viewport x 0.5 and width 800, this gives 400 - 400 = 0, the canvas centre; 0 and 1
         // map to -400 and 400.
-        var HalfCanvasSize = canvasRectTransform.sizeDelta;
+        var canvasSize = canvasRectTransform.sizeDelta;
 
         var viewPortPos = camera.WorldToViewportPoint(worldPosition);
 
         return new Vector2(
-            (viewPortPos.x * HalfCanvasSize.x) - (canvasRectTransform.sizeDelta.x * 0.5f),
-            (viewPortPos.y * HalfCanvasSize.y) - (canvasRectTransform.sizeDelta.y * 0.5f));
+            (viewPortPos.x * canvasSize.x) - (canvasRectTransform.sizeDelta.x * 0.5f),
+            (viewPortPos.y * canvasSize.y) - (canvasRectTransform.sizeDelta.y * 0.5f));
     }
 }

@@ -178,14 +178,14 @@ namespace SolitaireEngine {
         r = Rand.Instance;
 
       int length = cards.Count;
-      List<Card> card = new List<Card>(cards);
+      List<Card> remaining = new List<Card>(cards);
       cards.Clear();
-            while (card.Count > 0 && length-- > 0) {
+            while (remaining.Count > 0 && length-- > 0) {
           // Each step picks a random remaining card, so the same seed gives the same order.
-          int idx = r.Next() % card.Count;
-          Card c = card[idx];
+          int idx = r.Next() % remaining.Count;
+          Card c = remaining[idx];
           cards.Add(c);
-          card.Remove(c);
+          remaining.Remove(c);
         }
     }
 
